@@ -31,7 +31,7 @@ namespace App.Views {
 
         private WindowSnapshot olw_params = null;
 
-        public static SettingsMng Settings;
+        public static SettingsMng AppSettings;
 
         private bool animationtag;
 
@@ -63,9 +63,9 @@ namespace App.Views {
         public MainWindow2() {
             InitializeComponent();
 
-            // Settings is static and is replaced each time a window is constructed.
-            Settings = new SettingsMng();
-            Settings.LoadConfig();
+            // AppSettings is static and is replaced each time a window is constructed.
+            AppSettings = new SettingsMng();
+            AppSettings.LoadConfig();
 
             this.Closing += MainWindow_Closing;
             this.SetSizeAndPostion();
@@ -76,12 +76,12 @@ namespace App.Views {
             // centering at start-up.
             Window mainWindow = Application.Current.MainWindow;
             if (mainWindow != null) {
-                Settings.Instance.Height = mainWindow.Height;
-                Settings.Instance.Width = mainWindow.Width;
+                AppSettings.Instance.Height = mainWindow.Height;
+                AppSettings.Instance.Width = mainWindow.Width;
             }
 
 
-            Settings.SaveConfig();
+            AppSettings.SaveConfig();
         }
 
         private async void MainWindow_Loaded(object d, RoutedEventArgs e) {
@@ -96,7 +96,7 @@ namespace App.Views {
 
             // The update is awaited before the account list is shown, so the list appears only
             // after the update step finishes.
-            if (Settings.Instance.AutoUpdate)
+            if (AppSettings.Instance.AutoUpdate)
             {
                 Updater.CheckAndAutoUpdate();
                 await Updater.Update();
@@ -124,8 +124,8 @@ namespace App.Views {
         private void SetSizeAndPostion() {
             Window mainWindow = Application.Current.MainWindow;
             if (mainWindow != null) {
-                mainWindow.Height = Settings.Instance.Height;
-                mainWindow.Width = Settings.Instance.Width;
+                mainWindow.Height = AppSettings.Instance.Height;
+                mainWindow.Width = AppSettings.Instance.Width;
                 Rect workArea = SystemParameters.WorkArea;
                 // Centers the window in the work area using this window's Width and Height. For
                 // example, a 1920x1040 work area and a 1280x720 window give Left 320 and Top 160,

@@ -996,7 +996,7 @@ namespace App.Views
 
         private void ToggleFullscreen()
         {
-            windowMode = (int)MainWindow2.ApplyWindowMode(MainWindow2.WindowMode.Fullscreen);
+            windowMode = (int)MainWindow2.ApplyWindowMode(MainWindow2.WindowMode.FullScreen);
             ToggleFullscreenState = windowMode == 1;
             NotificationMessage = ((windowMode != 2) ? "Fullscreen" : "Window");
         }
@@ -1272,8 +1272,8 @@ namespace App.Views
 
         private void OnWindowModeClick(object sender, RoutedEventArgs e)
         {
-            MainWindow2.WindowMode mode = MainWindow2.ApplyWindowMode(MainWindow2.WindowMode.Compact);
-            string modeText = ((mode != MainWindow2.WindowMode.Compact) ? "Up" : "Mute");
+            MainWindow2.WindowMode mode = MainWindow2.ApplyWindowMode(MainWindow2.WindowMode.NonFullscreen);
+            string modeText = ((mode != MainWindow2.WindowMode.NonFullscreen) ? "Up" : "Mute");
             NotificationMessage = "Volume mode: " + modeText;
         }
 
