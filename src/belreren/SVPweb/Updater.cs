@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Net.Http;
-using System.Reflection;
 using System.Threading.Tasks;
 using belreren.M3U.Models;
 using libmpv.Json;
@@ -34,7 +33,7 @@ namespace belreren.SVPweb
             try
             {
                 var release = await (check ?? FetchRelease());
-                var running = (Assembly.GetEntryAssembly() ?? typeof(Updater).Assembly).GetName().Version;
+                var running = typeof(Updater).Assembly.GetName().Version;
                 if (Version.TryParse(release?.tag_name?.TrimStart('v', 'V'), out var newest) && newest > running)
                 {
                     Process.Start(new ProcessStartInfo(release.html_url) { UseShellExecute = true });

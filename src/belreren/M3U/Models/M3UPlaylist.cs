@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -26,7 +27,7 @@ namespace belreren.M3U.Models
                 while ((line = reader.ReadLine()) != null)
                 {
                     line = line.Trim();
-                    if (line.StartsWith("#EXTINF", System.StringComparison.OrdinalIgnoreCase))
+                    if (line.StartsWith("#EXTINF", StringComparison.OrdinalIgnoreCase))
                     {
                         pending = new M3UEntry { Title = Title(line), Id = Attribute(line, "tvg-id") };
                     }
@@ -61,7 +62,7 @@ namespace belreren.M3U.Models
 
         private static string Attribute(string line, string name)
         {
-            var start = line.IndexOf(name + "=\"", System.StringComparison.OrdinalIgnoreCase);
+            var start = line.IndexOf(name + "=\"", StringComparison.OrdinalIgnoreCase);
             if (start < 0)
             {
                 return null;
