@@ -850,7 +850,7 @@ namespace App.Views
                     PortalResponse retryResult = await PortalApi.pt(PortalAddress, categoryId, PortalMac, EmptyValues.afx, PortalProfile);
                     if (retryResult.bqa() != null && retryResult.bqa().Count > 0)
                     {
-                        PortalToken = retryResult.bqd();
+                        PortalToken = retryResult.aez();
                         Dispatcher?.Invoke(delegate
                         {
                             VodSourceCollectionView = new ListCollectionView(retryResult.bqa());
@@ -2433,7 +2433,7 @@ namespace App.Views
 
                     if (portalData.bqa() != null && portalData.bqa().Count > 0)
                     {
-                        owner.PortalToken = portalData.bqd();
+                        owner.PortalToken = portalData.aez();
                         owner.Dispatcher?.Invoke(delegate
                         {
                             owner.SourceCollectionView = new ListCollectionView(portalData.bqa());

@@ -104,7 +104,7 @@ public class PortalTests : IDisposable
         var entries = genre.bqa().Cast<M3UEntry>().ToList();
         Assert.Equal(new[] { "Channel 1", "Channel 2", "Channel 3" }, entries.Select(x => x.Title));
         Assert.Equal(("1", "ffrt http://localhost/ch/1", 1, UrlKind.Live), (entries[0].Id, entries[0].Url, entries[0].UseHttpTmpLink, entries[0].UrlType));
-        Assert.Equal("T1", genre.bqd());
+        Assert.Equal("T1", genre.aez());
         Assert.Equal("Channel 9", Assert.Single(all.bqa().Cast<M3UEntry>()).Title);
     }
 
@@ -118,7 +118,7 @@ public class PortalTests : IDisposable
 
         Assert.Empty(stale.bqa());
         Assert.Equal(3, fresh.bqa().Count);
-        Assert.Equal("T2", fresh.bqd());
+        Assert.Equal("T2", fresh.aez());
         Assert.Equal(2, server.Requests.Count(x => x.Contains("action=get_profile") && x.Contains("device_id=")));
     }
 

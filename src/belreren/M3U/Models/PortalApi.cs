@@ -88,14 +88,14 @@ namespace belreren.M3U.Models
         }
 
         /// <summary>
-        /// Loads a list with the token, after a fresh handshake when it is blank. A failure, such
-        /// as an expired token, gives no items and its message as the text; the content is the
-        /// token used.
+        /// Loads a list with the token, after a fresh handshake when it is blank. As at the login,
+        /// the text is the token used; a failure, such as an expired token, gives no items and its
+        /// message as the content.
         /// </summary>
         private static async Task<PortalResponse> Entries(string address, string mac, string token, ProfileInfo profile, Func<string, Task<List<M3UEntry>>> load)
         {
             var items = new List<M3UEntry>();
-            var text = TextHelper.afx;
+            var message = TextHelper.afx;
             try
             {
                 if (TextHelper.agh(token))
@@ -106,9 +106,9 @@ namespace belreren.M3U.Models
             }
             catch (Exception ex)
             {
-                text = ex.Message;
+                message = ex.Message;
             }
-            return new PortalResponse(text, items, new List<StbCategory>(), token, 'S', profile);
+            return new PortalResponse(token, items, new List<StbCategory>(), message, 'S', profile);
         }
 
         private static async Task<List<M3UEntry>> Pages(string address, string mac, string token, string query, UrlKind kind)

@@ -6,7 +6,7 @@ namespace belreren.M3U.Models
 {
     /// <summary>
     /// The result of opening an account or loading a list: a text (the token or a message), the
-    /// items, the video categories, the content (a notice, the playlist text or the token used),
+    /// items, the video categories, the content (a notice or message, or the playlist text),
     /// the type ('P' for a playlist from a server with user name) and the portal profile.
     /// </summary>
     public class PortalResponse
