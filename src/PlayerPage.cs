@@ -1356,39 +1356,48 @@ namespace App.Views
             isClosed = true;
             try
             {
-                if (player.IsPlaying)
+                try
                 {
-                    player.Stop();
+                    if (player.IsPlaying)
+                    {
+                        player.Stop();
+                    }
                 }
+                finally
+                {
+                    blankCursor?.Dispose();
 
-                blankCursor?.Dispose();
+                    player.MediaPaused -= OnMediaPaused;
 
-                player.MediaPaused -= OnMediaPaused;
+                    player.MediaResumed -= OnMediaResumed;
 
-                player.MediaResumed -= OnMediaResumed;
+                    player.MediaLoaded -= OnMediaLoaded;
 
-                player.MediaLoaded -= OnMediaLoaded;
+                    player.MediaError -= OnMediaError;
 
-                player.MediaError -= OnMediaError;
+                    player.MediaFinished -= OnMediaFinished;
 
-                player.MediaFinished -= OnMediaFinished;
+                    player.MediaUnloaded -= OnMediaUnloaded;
 
-                player.MediaUnloaded -= OnMediaUnloaded;
+                    player.PositionChanged -= OnPositionChanged;
 
-                player.PositionChanged -= OnPositionChanged;
+                    sourceGrid.MouseDoubleClick -= OnEntryDoubleClick;
 
-                sourceGrid.MouseDoubleClick -= OnEntryDoubleClick;
+                    volumeSlider.ValueChanged -= OnVolumeChanged;
 
-                volumeSlider.ValueChanged -= OnVolumeChanged;
+                    controlsTimer?.Stop();
 
-                controlsTimer?.Stop();
-
-                MainWindow2.DisableDisplayFlags();
-                MainWindow2.RemoveTopPage();
-                Dispatcher?.Invoke(new Action(CompleteClose));
+                    MainWindow2.DisableDisplayFlags();
+                    MainWindow2.RemoveTopPage();
+                    Dispatcher?.Invoke(new Action(CompleteClose));
+                }
             }
-            catch
+            catch (Exception ex)
             {
+                Dispatcher?.InvokeAsync(delegate
+                {
+                    NotificationMessage = $"{ex.GetType()}: {ex.Message}";
+                });
             }
         }
 
