@@ -84,11 +84,11 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 
 	public void ApplySortState(bool d)
 	{
-		MainWindow2.AppSettings.Instance.SortType = SortState;
 		if (d)
 		{
 			SortState = ((sortState == 2) ? 0 : (sortState + 1));
 		}
+		MainWindow2.AppSettings.Instance.SortType = SortState;
 		switch (SortState)
 		{
 		case 0:

@@ -57,9 +57,7 @@ namespace App.Views
             BadgePath.Height = height / 10;
             BadgePath.Width = width / 9;
 
-            // Font size here is based on height, while OnSizeChanged bases it on width, so the
-            // text size changes after a hover on a tile that is not square.
-            NameText.FontSize = height / 10;
+            NameText.FontSize = width / 10;
 
             var storyboard = (Storyboard)FindResource(StringTable.afk(1089894853));
             storyboard.Begin(ExpandingPanel);

@@ -73,11 +73,11 @@ namespace App.Views {
 
         private void MainWindow_Closing(object d, System.ComponentModel.CancelEventArgs e) {
             // Only the size is persisted. Position is not saved, because it is recomputed by
-            // centering at start-up.
+            // centering at start-up. In a special mode the normal size stands in the snapshot.
             Window mainWindow = Application.Current.MainWindow;
             if (mainWindow != null) {
-                AppSettings.Instance.Height = mainWindow.Height;
-                AppSettings.Instance.Width = mainWindow.Width;
+                AppSettings.Instance.Height = olw_params?.GetHeight() ?? mainWindow.Height;
+                AppSettings.Instance.Width = olw_params?.GetWidth() ?? mainWindow.Width;
             }
 
 
@@ -88,7 +88,7 @@ namespace App.Views {
 
             // Any ping failure or exception counts as no network, and the account list is then
             // never shown.
-            if (!IsNetworkAvailable())
+            if (!await Task.Run(IsNetworkAvailable))
             {
                 ShowPage(new NoNetworkPage());
                 return;
@@ -142,7 +142,7 @@ namespace App.Views {
         /// 检测网络连接状态。
         /// </summary>
         public static bool IsNetworkAvailable() {
-            Ping ping = new Ping();
+            using Ping ping = new Ping();
             string hostNameOrAddress = "8.8.8.8";
             try {
                 // Ping.Send blocks until a reply arrives or the default timeout expires.

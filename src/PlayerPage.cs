@@ -1186,7 +1186,7 @@ namespace App.Views
                 if (message.Length > 70)
                 {
                     string head = message.Substring(0, 70);
-                    int spaceIndex = head.IndexOf(' ');
+                    int spaceIndex = head.LastIndexOf(' ');
                     if (spaceIndex != -1)
                     {
                         message = message.Substring(0, spaceIndex) + StringTable.afk(1089881385) + message.Substring(spaceIndex + 1, message.Length - (spaceIndex + 1));
