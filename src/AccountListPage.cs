@@ -157,14 +157,16 @@ namespace App.Views
                     var uri = new Uri(TextHelper.bqj(account.Address));
                     var scheme = uri.Scheme == Uri.UriSchemeHttps ? Uri.UriSchemeHttps : Uri.UriSchemeHttp;
                     var server = string.Format("{0}://{1}:{2}", scheme, uri.Host, uri.Port);
-                    var apiUrl = string.Format("{0}/player_api.php?username={1}&password={2}", server, Uri.EscapeDataString(account.Username ?? TextHelper.afx), Uri.EscapeDataString(account.Password ?? TextHelper.afx));
+                    var username = Uri.EscapeDataString(account.Username ?? TextHelper.afx);
+                    var password = Uri.EscapeDataString(account.Password ?? TextHelper.afx);
+                    var apiUrl = string.Format("{0}/player_api.php?username={1}&password={2}", server, username, password);
                     var client = new ChannelClient();
                     var isExists = await client.ke(apiUrl);
                     // If this check is false the method falls through to the generic error result
                     // at the end rather than returning here.
                     if (isExists)
                     {
-                        var playlistUrl = string.Format("{0}/get.php?username={1}&password={2}", server, Uri.EscapeDataString(account.Username ?? TextHelper.afx), Uri.EscapeDataString(account.Password ?? TextHelper.afx));
+                        var playlistUrl = string.Format("{0}/get.php?username={1}&password={2}", server, username, password);
                         var content = await client.bpa(playlistUrl);
                         return new PlaylistResult(TextHelper.afx, client.kd(), new List<M3UEntry>(), content, 'P', null);
                     }
