@@ -123,7 +123,7 @@ namespace App.Views
                 }
                 // A failed result with no message is given the fallback text, so the prompt never
                 // shows an empty message.
-                if (playlist != null && TextHelper.agh(playlist.aez()))
+                if (playlist != null && TextHelper.IsBlank(playlist.aez()))
                 {
                     playlist.aez(StringTable.afk(1089881236));
                 }
@@ -152,13 +152,13 @@ namespace App.Views
                 await Task.Delay(50);
                 // A blank Mac selects the login path through player_api.php and get.php. Any other
                 // value selects the device-address portal path.
-                if (TextHelper.agh(account.Mac))
+                if (TextHelper.IsBlank(account.Mac))
                 {
-                    var uri = new Uri(TextHelper.bqj(account.Address));
+                    var uri = new Uri(TextHelper.TrimOrEmpty(account.Address));
                     var scheme = uri.Scheme == Uri.UriSchemeHttps ? Uri.UriSchemeHttps : Uri.UriSchemeHttp;
                     var server = string.Format("{0}://{1}:{2}", scheme, uri.Host, uri.Port);
-                    var username = Uri.EscapeDataString(account.Username ?? TextHelper.afx);
-                    var password = Uri.EscapeDataString(account.Password ?? TextHelper.afx);
+                    var username = Uri.EscapeDataString(account.Username ?? TextHelper.Empty);
+                    var password = Uri.EscapeDataString(account.Password ?? TextHelper.Empty);
                     var apiUrl = string.Format("{0}/player_api.php?username={1}&password={2}", server, username, password);
                     var client = new ChannelClient();
                     var isExists = await client.ke(apiUrl);
@@ -168,7 +168,7 @@ namespace App.Views
                     {
                         var playlistUrl = string.Format("{0}/get.php?username={1}&password={2}", server, username, password);
                         var content = await client.bpa(playlistUrl);
-                        return new PlaylistResult(TextHelper.afx, client.kd(), new List<M3UEntry>(), content, 'P', null);
+                        return new PlaylistResult(TextHelper.Empty, client.kd(), new List<M3UEntry>(), content, 'P', null);
                     }
                 }
                 else
@@ -177,9 +177,9 @@ namespace App.Views
                     var deviceId2 = MacTokens.ail(account.Mac);
                     var serialNumber = MacTokens.aik(account.Mac, deviceId);
                     var result = await PortalApi.ps(
-                        TextHelper.bqj(account.Address),
-                        TextHelper.bqj(account.Mac),
-                        new PortalRequest(deviceId, TextHelper.afx, deviceId2, TextHelper.afx, serialNumber));
+                        TextHelper.TrimOrEmpty(account.Address),
+                        TextHelper.TrimOrEmpty(account.Mac),
+                        new PortalRequest(deviceId, TextHelper.Empty, deviceId2, TextHelper.Empty, serialNumber));
                     // A portal reply with no entries is treated as a failure and also falls
                     // through to the generic error result.
                     if (result != null && result.bqa().Count > 0)
@@ -190,7 +190,7 @@ namespace App.Views
             }
             catch (Exception ex)
             {
-                var message = TextHelper.bqj(ex.Message);
+                var message = TextHelper.TrimOrEmpty(ex.Message);
                 // Messages longer than 70 characters are only touched when a space occurs within
                 // the first 70. That first space is removed and put back as a single space, so the
                 // text length stays the same.
@@ -253,7 +253,7 @@ namespace App.Views
                 foreach (AccountTile tile in this.GridPanel.Children)
                 {
                     tile.Visibility = Visibility.Visible;
-                    if (!TextHelper.agf(tile.GetAccount().Name.ToUpper(), text.ToUpper()))
+                    if (!tile.GetAccount().Name.ToUpper().Contains(text.ToUpper()))
                     {
                         tile.Visibility = Visibility.Collapsed;
                     }
@@ -264,7 +264,7 @@ namespace App.Views
                 foreach (AccountCard card in this.ListPanel.Children)
                 {
                     card.Visibility = Visibility.Visible;
-                    if (!TextHelper.agf(card.GetAccount().Name.ToUpper(), text.ToUpper()))
+                    if (!card.GetAccount().Name.ToUpper().Contains(text.ToUpper()))
                     {
                         card.Visibility = Visibility.Collapsed;
                     }
@@ -277,7 +277,7 @@ namespace App.Views
             SessionInfo info;
             // A blank username or password opens AccountEditPage. Otherwise AccountEditPage2 is
             // used.
-            if (TextHelper.agh(account.Username) || TextHelper.agh(account.Password))
+            if (TextHelper.IsBlank(account.Username) || TextHelper.IsBlank(account.Password))
             {
                 info = await AccountEditPage.OpenAccountAsync(account);
             }

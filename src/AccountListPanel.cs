@@ -160,8 +160,8 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 				Name = credentials.boy(),
 				Address = credentials.jt(),
 				Mac = credentials.ju(),
-				Username = TextHelper.afx,
-				Password = TextHelper.afx
+				Username = TextHelper.Empty,
+				Password = TextHelper.Empty
 			}
 		});
 		MainWindow2.ShowOverlayElement(new AccountListPage());
@@ -186,7 +186,7 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 			new Account
 			{
 				Name = credentials.boy(),
-				Mac = TextHelper.afx,
+				Mac = TextHelper.Empty,
 				Address = credentials.jt(),
 				Username = credentials.jv(),
 				Password = credentials.jw()

@@ -116,22 +116,22 @@ namespace App.Views
 
         public void ClearName()
         {
-            NameBox.Text = EmptyValues.afx;
+            NameBox.Text = TextHelper.Empty;
         }
 
         public void ClearAddress()
         {
-            AddressBox.Text = EmptyValues.afx;
+            AddressBox.Text = TextHelper.Empty;
         }
 
         public void ClearUsername()
         {
-            UsernameBox.Text = EmptyValues.afx;
+            UsernameBox.Text = TextHelper.Empty;
         }
 
         public void ClearPassword()
         {
-            PasswordBox.Text = EmptyValues.afx;
+            PasswordBox.Text = TextHelper.Empty;
         }
 
         private void OnOverlayMouseUp(object sender, MouseButtonEventArgs e)
@@ -146,7 +146,7 @@ namespace App.Views
 
         private void OnSaveClick(object sender, RoutedEventArgs e)
         {
-            if (EmptyValues.agh(this.NameBox.Text) || !EmptyValues.agg(this.AddressBox.Text) || EmptyValues.agh(this.UsernameBox.Text) || EmptyValues.agh(this.PasswordBox.Text))
+            if (TextHelper.IsBlank(this.NameBox.Text) || !TextHelper.IsValidAddress(this.AddressBox.Text) || TextHelper.IsBlank(this.UsernameBox.Text) || TextHelper.IsBlank(this.PasswordBox.Text))
             {
                 base.Dispatcher?.Invoke<Task>(async () =>
                 {
@@ -440,13 +440,13 @@ namespace App.Views
             this.InitializeComponent();
         }
 
-        public static readonly DependencyProperty NotifySourceProperty = DependencyProperty.Register(StringTable.afk(1089889164), typeof(string), typeof(NotificationBar), new FrameworkPropertyMetadata(EmptyValues.afx, new PropertyChangedCallback(NotificationBar.OnNotifySourceChanged)));
+        public static readonly DependencyProperty NotifySourceProperty = DependencyProperty.Register(StringTable.afk(1089889164), typeof(string), typeof(NotificationBar), new FrameworkPropertyMetadata(TextHelper.Empty, new PropertyChangedCallback(NotificationBar.OnNotifySourceChanged)));
 
         private static void OnNotifySourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             NotificationBar okControl = (NotificationBar)d;
             string s = e.NewValue as string;
-            okControl.NotificationText = (EmptyValues.agh(s) ? EmptyValues.afx : s);
+            okControl.NotificationText = (TextHelper.IsBlank(s) ? TextHelper.Empty : s);
         }
 
         public string NotificationText
@@ -515,7 +515,7 @@ namespace App.Views
         }
 
         internal Border RootBorder;
-        private string notificationText = EmptyValues.afx;
+        private string notificationText = TextHelper.Empty;
         private bool contentLoaded;
     }
 }

@@ -209,11 +209,11 @@ namespace App.Views
             DataContext = this;
             InitializeComponent();
             PortalName = account.Name;
-            PortalAddress = EmptyValues.bqj(account.Address);
-            PortalMac = EmptyValues.bqj(account.Mac);
-            PortalUser = EmptyValues.bqj(account.Username);
-            PortalPass = EmptyValues.bqj(account.Password);
-            PortalToken = EmptyValues.bqj(portalResponse.aez());
+            PortalAddress = TextHelper.TrimOrEmpty(account.Address);
+            PortalMac = TextHelper.TrimOrEmpty(account.Mac);
+            PortalUser = TextHelper.TrimOrEmpty(account.Username);
+            PortalPass = TextHelper.TrimOrEmpty(account.Password);
+            PortalToken = TextHelper.TrimOrEmpty(portalResponse.aez());
             PortalProfile = portalResponse.bqc();
             windowMode = 2;
             searchBoxClearCommand = new RelayCommand(ResetFilter, null);
@@ -233,7 +233,7 @@ namespace App.Views
                 };
             }
 
-            if (!EmptyValues.agh(portalResponse.bqd()))
+            if (!TextHelper.IsBlank(portalResponse.bqd()))
             {
                 portalNoticeBlock.Visibility = Visibility.Visible;
                 portalNoticeText.Text = portalResponse.bqd();
@@ -241,7 +241,7 @@ namespace App.Views
             else
             {
                 portalNoticeBlock.Visibility = Visibility.Collapsed;
-                portalNoticeText.Text = EmptyValues.afx;
+                portalNoticeText.Text = TextHelper.Empty;
             }
 
             if (portalResponse.bqb() == 'P')
@@ -468,7 +468,7 @@ namespace App.Views
                 filterText = value;
                 OnPropertyChanged(StringTable.afk(1089880382));
                 bool isSelected = sourceTab.IsSelected;
-                if (EmptyValues.agh(filterText))
+                if (TextHelper.IsBlank(filterText))
                 {
                     if (isSelected)
                     {
@@ -784,13 +784,13 @@ namespace App.Views
             };
             var comboBoxItem = sender as ComboBoxItem;
             context.tagId = comboBoxItem?.Tag.ToString();
-            if (EmptyValues.agh(context.tagId))
+            if (TextHelper.IsBlank(context.tagId))
             {
                 return;
             }
 
             string title = comboBoxItem?.Content as string;
-            if (!EmptyValues.agh(title))
+            if (!TextHelper.IsBlank(title))
             {
                 NotificationMessage = "Loaded Genre: " + title;
             }
@@ -813,13 +813,13 @@ namespace App.Views
         {
             var comboBoxItem = sender as ComboBoxItem;
             string categoryId = comboBoxItem?.Tag.ToString();
-            if (EmptyValues.agh(categoryId))
+            if (TextHelper.IsBlank(categoryId))
             {
                 return;
             }
 
             string title = comboBoxItem?.Content as string;
-            if (!EmptyValues.agh(title))
+            if (!TextHelper.IsBlank(title))
             {
                 NotificationMessage = "Loaded Category: " + title;
             }
@@ -847,7 +847,7 @@ namespace App.Views
                 }
                 else
                 {
-                    PortalResponse retryResult = await PortalApi.pt(PortalAddress, categoryId, PortalMac, EmptyValues.afx, PortalProfile);
+                    PortalResponse retryResult = await PortalApi.pt(PortalAddress, categoryId, PortalMac, TextHelper.Empty, PortalProfile);
                     if (retryResult.bqa() != null && retryResult.bqa().Count > 0)
                     {
                         PortalToken = retryResult.aez();
@@ -1003,7 +1003,7 @@ namespace App.Views
 
         public void ResetFilter()
         {
-            FilterText = EmptyValues.afx;
+            FilterText = TextHelper.Empty;
         }
 
         private void l1lilliIililI(object sender, RoutedEventArgs e)
@@ -1041,26 +1041,26 @@ namespace App.Views
 
                 var row = dataGrid.ItemContainerGenerator.ContainerFromItem(dataGrid.SelectedItem) as DataGridRow;
                 var entry = row?.Item as M3UEntry;
-                if (entry == null || EmptyValues.agh(entry.Url) || entry.Url.Length <= 6)
+                if (entry == null || TextHelper.IsBlank(entry.Url) || entry.Url.Length <= 6)
                 {
                     return;
                 }
 
                 PlayEntry playEntry = null;
                 string link = null;
-                if (EmptyValues.agh(PortalMac))
+                if (TextHelper.IsBlank(PortalMac))
                 {
-                    link = EmptyValues.bqj(entry.Url);
+                    link = TextHelper.TrimOrEmpty(entry.Url);
                 }
                 else
                 {
-                    bool isTemporaryLink = EmptyValues.agf(entry.Url, StringTable.afk(1089880122)) || EmptyValues.agf(entry.Url, StringTable.afk(1089880106));
+                    bool isTemporaryLink = entry.Url.Contains(StringTable.afk(1089880122)) || entry.Url.Contains(StringTable.afk(1089880106));
                     bool requestLink = entry.UseHttpTmpLink != 0 | isTemporaryLink;
                     if (entry.UrlType == UrlKind.Live & requestLink)
                     {
                         if (PortalToken == null)
                         {
-                            PortalToken = EmptyValues.afx;
+                            PortalToken = TextHelper.Empty;
                         }
 
                         if (!isTemporaryLink)
@@ -1102,11 +1102,11 @@ namespace App.Views
                             int spaceIndex = entry.Url.IndexOf(' ');
                             if (spaceIndex != -1)
                             {
-                                link = EmptyValues.agf(entry.Url.Substring(spaceIndex, entry.Url.Length - spaceIndex), new char[] { ' ' });
+                                link = TextHelper.TrimOrEmpty(entry.Url.Substring(spaceIndex, entry.Url.Length - spaceIndex), new char[] { ' ' });
                             }
                             else
                             {
-                                link = EmptyValues.bqj(entry.Url);
+                                link = TextHelper.TrimOrEmpty(entry.Url);
                             }
                         }
                     }
@@ -1115,13 +1115,13 @@ namespace App.Views
                 currentEpgItem = null;
                 EpgListItems?.Clear();
                 player.Stop();
-                if (EmptyValues.agh(link))
+                if (TextHelper.IsBlank(link))
                 {
                     return;
                 }
 
-                string headerFields = EmptyValues.agf(MainWindow2.AppSettings.Instance.HeaderFields, new char[] { ',', ' ' });
-                if (playEntry != null && EmptyValues.agh(headerFields))
+                string headerFields = TextHelper.TrimOrEmpty(MainWindow2.AppSettings.Instance.HeaderFields, new char[] { ',', ' ' });
+                if (playEntry != null && TextHelper.IsBlank(headerFields))
                 {
                     var portalUri = new Uri(PortalAddress);
                     player.HeaderFields = string.Format(StringTable.afk(1089880168), playEntry.Token, portalUri.Host, portalUri.Port);
@@ -1131,14 +1131,14 @@ namespace App.Views
                     player.HeaderFields = headerFields;
                 }
 
-                string referrer = EmptyValues.bqj(MainWindow2.AppSettings.Instance.Referrer);
-                if (!EmptyValues.agh(referrer))
+                string referrer = TextHelper.TrimOrEmpty(MainWindow2.AppSettings.Instance.Referrer);
+                if (!TextHelper.IsBlank(referrer))
                 {
                     player.Referrer = referrer;
                 }
 
-                string userAgent = EmptyValues.bqj(MainWindow2.AppSettings.Instance.UserAgent);
-                if (EmptyValues.agh(userAgent))
+                string userAgent = TextHelper.TrimOrEmpty(MainWindow2.AppSettings.Instance.UserAgent);
+                if (TextHelper.IsBlank(userAgent))
                 {
                     userAgent = StringTable.afk(1089888272);
                     MainWindow2.AppSettings.Instance.UserAgent = userAgent;
@@ -1160,7 +1160,7 @@ namespace App.Views
                 {
                     if (playEntry?.Epg != null && playEntry.Epg.Count > 0)
                     {
-                        long now = EmptyValues.agf();
+                        long now = TextHelper.UnixNow();
                         currentEpgItem = playEntry.Epg.FirstOrDefault(item => item.start_timestamp <= now && item.stop_timestamp > now);
                         if (currentEpgItem == null)
                         {
@@ -1170,7 +1170,7 @@ namespace App.Views
                         EpgListItems = new ObservableCollection<EpgItem>(playEntry.Epg);
                     }
                 }
-                else if (!EmptyValues.agh(entry.Id))
+                else if (!TextHelper.IsBlank(entry.Id))
                 {
                     currentEpgItem = new EpgItem
                     {
@@ -1182,7 +1182,7 @@ namespace App.Views
             }
             catch (Exception ex)
             {
-                string message = EmptyValues.bqj(ex.Message);
+                string message = TextHelper.TrimOrEmpty(ex.Message);
                 if (message.Length > 70)
                 {
                     string head = message.Substring(0, 70);
@@ -1251,7 +1251,7 @@ namespace App.Views
 
                 player.Stop();
                 ResetPlaybackState();
-                titleText.Text = EmptyValues.afx;
+                titleText.Text = TextHelper.Empty;
             }
 
             EpgListItems?.Clear();
@@ -1309,7 +1309,7 @@ namespace App.Views
             if (sender is MenuItem menuItem)
             {
                 string ratio = menuItem.Header.ToString();
-                if (EmptyValues.agh(ratio))
+                if (TextHelper.IsBlank(ratio))
                 {
                     return;
                 }
@@ -1523,7 +1523,7 @@ namespace App.Views
                         SnapshotInProgress = true;
                         try
                         {
-                            if (EmptyValues.agh(MainWindow2.AppSettings.Instance.SnapshotsLocation))
+                            if (TextHelper.IsBlank(MainWindow2.AppSettings.Instance.SnapshotsLocation))
                             {
                                 MainWindow2.AppSettings.Instance.SnapshotsLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "torvizo player TV", "Snapshots");
                             }
@@ -1636,7 +1636,7 @@ namespace App.Views
                 SnapshotInProgress = true;
                 try
                 {
-                    if (EmptyValues.agh(MainWindow2.AppSettings.Instance.SnapshotsLocation))
+                    if (TextHelper.IsBlank(MainWindow2.AppSettings.Instance.SnapshotsLocation))
                     {
                         MainWindow2.AppSettings.Instance.SnapshotsLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "torvizo player TV", "Snapshots");
                     }
@@ -1699,7 +1699,7 @@ namespace App.Views
         {
             if (player.IsPlaying && !player.RecordingStatus)
             {
-                if (EmptyValues.agh(MainWindow2.AppSettings.Instance.RecordingLocation))
+                if (TextHelper.IsBlank(MainWindow2.AppSettings.Instance.RecordingLocation))
                 {
                     MainWindow2.AppSettings.Instance.RecordingLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "torvizo player TV", "Recordings");
                 }
@@ -2103,17 +2103,17 @@ namespace App.Views
 
         private bool FilterSourceEntry(object item)
         {
-            return EmptyValues.agf(((M3UEntry)item).Title.ToUpper(), filterText.ToUpper());
+            return ((M3UEntry)item).Title.ToUpper().Contains(filterText.ToUpper());
         }
 
         private bool FilterVodEntry(object item)
         {
-            return EmptyValues.agf(((M3UEntry)item).Title.ToUpper(), filterText.ToUpper());
+            return ((M3UEntry)item).Title.ToUpper().Contains(filterText.ToUpper());
         }
 
         private void UpdateNotification()
         {
-            if (EmptyValues.agh(notificationMessage))
+            if (TextHelper.IsBlank(notificationMessage))
             {
                 notificationPanel.Opacity = 0.0;
             }
@@ -2221,7 +2221,7 @@ namespace App.Views
                 string videoTrack = player.VideoTrack;
                 foreach (KeyValuePair<string, string> track in videoTracks)
                 {
-                    if (EmptyValues.agh(track.Key))
+                    if (TextHelper.IsBlank(track.Key))
                     {
                         continue;
                     }
@@ -2248,7 +2248,7 @@ namespace App.Views
                 string audioTrack = player.AudioTrack;
                 foreach (KeyValuePair<string, string> track in audioTracks)
                 {
-                    if (EmptyValues.agh(track.Key))
+                    if (TextHelper.IsBlank(track.Key))
                     {
                         continue;
                     }
@@ -2275,7 +2275,7 @@ namespace App.Views
                 string subtitleTrack = player.SubtitleTrack;
                 foreach (KeyValuePair<string, string> track in subtitleTracks)
                 {
-                    if (EmptyValues.agh(track.Key))
+                    if (TextHelper.IsBlank(track.Key))
                     {
                         continue;
                     }
@@ -2433,11 +2433,11 @@ namespace App.Views
                 {
                     if (tagId == "*")
                     {
-                        portalData = await PortalApi.ps(owner.PortalAddress, tagId, owner.PortalMac, EmptyValues.afx, owner.PortalProfile);
+                        portalData = await PortalApi.ps(owner.PortalAddress, tagId, owner.PortalMac, TextHelper.Empty, owner.PortalProfile);
                     }
                     else
                     {
-                        portalData = await PortalApi.pu(owner.PortalAddress, tagId, owner.PortalMac, EmptyValues.afx, owner.PortalProfile);
+                        portalData = await PortalApi.pu(owner.PortalAddress, tagId, owner.PortalMac, TextHelper.Empty, owner.PortalProfile);
                     }
 
                     if (portalData.bqa() != null && portalData.bqa().Count > 0)

@@ -6,7 +6,7 @@ public class TextHelperTests
     public void AddressMustBeAbsoluteHttpOrHttps()
     {
         Assert.True(TextHelper.IsValidAddress("http://portal.test:8080/c/"));
-        Assert.True(EmptyValues.agg("https://portal.test"));
+        Assert.True(TextHelper.IsValidAddress("https://portal.test"));
         Assert.False(TextHelper.IsValidAddress("ftp://portal.test/"));
         Assert.False(TextHelper.IsValidAddress("portal.test/c/"));
         Assert.False(TextHelper.IsValidAddress("/c/"));

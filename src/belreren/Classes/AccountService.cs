@@ -81,12 +81,12 @@ namespace belreren.Classes
             {
                 return new List<Account>();
             }
-            return JsonParser.FromJson<List<Account>>(File.ReadAllText(path, TextHelper.aga)) ?? new List<Account>();
+            return JsonParser.FromJson<List<Account>>(File.ReadAllText(path, TextHelper.Utf8NoBom)) ?? new List<Account>();
         }
 
         private static void Save(List<Account> accounts)
         {
-            File.WriteAllText(FilePath, JsonWriter.ToJson(accounts), TextHelper.aga);
+            File.WriteAllText(FilePath, JsonWriter.ToJson(accounts), TextHelper.Utf8NoBom);
         }
     }
 }

@@ -85,8 +85,8 @@ namespace belreren.Config
                     Volume = 50.0,
                     PlaylistWidth = 250.0,
                     UserAgent = StringTable.afk(1089888272),
-                    HeaderFields = EmptyValues.afx,
-                    Referrer = EmptyValues.afx,
+                    HeaderFields = TextHelper.Empty,
+                    Referrer = TextHelper.Empty,
                     NetworkTimeout = 60,
                     RecordingLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), StringTable.afk(1089890253), StringTable.afk(1089888403)),
                     SnapshotsLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), StringTable.afk(1089890253), StringTable.afk(1089888414))
@@ -101,7 +101,7 @@ namespace belreren.Config
                 string json;
                 // Byte order mark detection is on, so a file with a mark is read in the marked
                 // encoding whatever the default is.
-                using (var streamReader = new StreamReader(fs, EmptyValues.aga, true, 4096))
+                using (var streamReader = new StreamReader(fs, TextHelper.Utf8NoBom, true, 4096))
                 {
                     json = streamReader.ReadToEnd();
                 }
@@ -133,15 +133,15 @@ namespace belreren.Config
                         _instance.PlaylistWidth = 250.0;
                     }
                     // Width and Height are not checked and pass through as read.
-                    if (EmptyValues.agh(_instance.UserAgent))
+                    if (TextHelper.IsBlank(_instance.UserAgent))
                     {
                         _instance.UserAgent = StringTable.afk(1089888272);
                     }
-                    if (EmptyValues.agh(_instance.RecordingLocation))
+                    if (TextHelper.IsBlank(_instance.RecordingLocation))
                     {
                         _instance.RecordingLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), StringTable.afk(1089890253), StringTable.afk(1089888403));
                     }
-                    if (EmptyValues.agh(_instance.SnapshotsLocation))
+                    if (TextHelper.IsBlank(_instance.SnapshotsLocation))
                     {
                         _instance.SnapshotsLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), StringTable.afk(1089890253), StringTable.afk(1089888414));
                     }
@@ -160,8 +160,8 @@ namespace belreren.Config
                         Volume = 50.0,
                         PlaylistWidth = 250.0,
                         UserAgent = StringTable.afk(1089888272),
-                        HeaderFields = EmptyValues.afx,
-                        Referrer = EmptyValues.afx,
+                        HeaderFields = TextHelper.Empty,
+                        Referrer = TextHelper.Empty,
                         NetworkTimeout = 60,
                         RecordingLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), StringTable.afk(1089890253), StringTable.afk(1089888403)),
                         SnapshotsLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), StringTable.afk(1089890253), StringTable.afk(1089888414))
@@ -186,7 +186,7 @@ namespace belreren.Config
                 // leave it partly written.
                 FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write, FileShare.None, 4096, FileOptions.None);
 
-                using (var fsWriter = new StreamWriter(fs, EmptyValues.aga, 4096))
+                using (var fsWriter = new StreamWriter(fs, TextHelper.Utf8NoBom, 4096))
                 {
                     string jsonText = JsonWriter.ToJson(_instance);
                     fsWriter.Write(jsonText);

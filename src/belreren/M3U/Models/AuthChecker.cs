@@ -32,10 +32,10 @@ namespace belreren.M3U.Models
             foreach (var track in XDocument.Parse(text).Descendants().Where(x => x.Name.LocalName == "track"))
             {
                 var location = Child(track, "location");
-                if (!TextHelper.agh(location))
+                if (!TextHelper.IsBlank(location))
                 {
                     var title = Child(track, "title");
-                    playlist.Entries.Add(new M3UEntry { Title = TextHelper.agh(title) ? location : title, Url = location });
+                    playlist.Entries.Add(new M3UEntry { Title = TextHelper.IsBlank(title) ? location : title, Url = location });
                 }
             }
             return playlist;

@@ -21,7 +21,7 @@ namespace belreren.M3U.Models
         {
             var playlist = new M3UPlaylist();
             M3UEntry pending = null;
-            using (var reader = new StringReader(text ?? TextHelper.afx))
+            using (var reader = new StringReader(text ?? TextHelper.Empty))
             {
                 string line;
                 while ((line = reader.ReadLine()) != null)
@@ -57,7 +57,7 @@ namespace belreren.M3U.Models
                     return line.Substring(i + 1).Trim();
                 }
             }
-            return TextHelper.afx;
+            return TextHelper.Empty;
         }
 
         private static string Attribute(string line, string name)

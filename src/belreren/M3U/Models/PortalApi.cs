@@ -65,16 +65,16 @@ namespace belreren.M3U.Models
         {
             try
             {
-                if (TextHelper.agh(token))
+                if (TextHelper.IsBlank(token))
                 {
                     token = await Handshake(address, mac, profile);
                 }
                 var type = kind == UrlKind.Live ? "itv" : "vod";
                 var answer = await Get<StbItem>(address, mac, token, "type=" + type + "&action=create_link&cmd=" + Uri.EscapeDataString(cmd));
                 // The command starts with the player's name, such as "ffmpeg ", before the address.
-                var link = TextHelper.bqj(answer?.cmd);
+                var link = TextHelper.TrimOrEmpty(answer?.cmd);
                 link = link.Substring(link.IndexOf(' ') + 1).Trim();
-                if (TextHelper.agh(link))
+                if (TextHelper.IsBlank(link))
                 {
                     return null;
                 }
@@ -95,10 +95,10 @@ namespace belreren.M3U.Models
         private static async Task<PortalResponse> Entries(string address, string mac, string token, ProfileInfo profile, Func<string, Task<List<M3UEntry>>> load)
         {
             var items = new List<M3UEntry>();
-            var message = TextHelper.afx;
+            var message = TextHelper.Empty;
             try
             {
-                if (TextHelper.agh(token))
+                if (TextHelper.IsBlank(token))
                 {
                     token = await Handshake(address, mac, profile);
                 }
@@ -141,7 +141,7 @@ namespace belreren.M3U.Models
         private static async Task<string> Handshake(string address, string mac, ProfileInfo profile)
         {
             var token = (await Get<StbToken>(address, mac, null, "type=stb&action=handshake&token="))?.token;
-            if (TextHelper.agh(token))
+            if (TextHelper.IsBlank(token))
             {
                 throw new InvalidOperationException("The portal gave no token.");
             }
@@ -165,7 +165,7 @@ namespace belreren.M3U.Models
 
         private static void AddValue(StringBuilder query, string name, string value)
         {
-            if (!TextHelper.agh(value))
+            if (!TextHelper.IsBlank(value))
             {
                 query.Append('&').Append(name).Append('=').Append(Uri.EscapeDataString(value));
             }
@@ -182,7 +182,7 @@ namespace belreren.M3U.Models
             {
                 request.Headers.TryAddWithoutValidation("User-Agent", StbUserAgent);
                 request.Headers.TryAddWithoutValidation("Cookie", "mac=" + Uri.EscapeDataString(mac) + "; stb_lang=en; timezone=UTC");
-                if (!TextHelper.agh(token))
+                if (!TextHelper.IsBlank(token))
                 {
                     request.Headers.TryAddWithoutValidation("Authorization", "Bearer " + token);
                 }
