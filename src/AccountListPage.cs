@@ -110,7 +110,7 @@ namespace App.Views
 
                 // Playback starts only when the result has at least one entry. Anything else goes
                 // to the error prompt below.
-                if (playlist != null && playlist.bqa().Count > 0)
+                if (playlist != null && playlist.GetItems().Count > 0)
                 {
                     this.Dispatcher?.Invoke(new Action(() =>
                     {
@@ -123,9 +123,9 @@ namespace App.Views
                 }
                 // A failed result with no message is given the fallback text, so the prompt never
                 // shows an empty message.
-                if (playlist != null && TextHelper.IsBlank(playlist.aez()))
+                if (playlist != null && TextHelper.IsBlank(playlist.GetText()))
                 {
-                    playlist.aez(StringTable.afk(1089881236));
+                    playlist.SetText(StringTable.afk(1089881236));
                 }
                 if (playlist != null && this.Dispatcher != null)
                 {
@@ -133,7 +133,7 @@ namespace App.Views
                     // task open until the prompt is dismissed.
                     await this.Dispatcher.Invoke(new Func<Task>(async () =>
                     {
-                        await ChoicePage.ChooseWithDetailAsync(playlist.aez(), "manager");
+                        await ChoicePage.ChooseWithDetailAsync(playlist.GetText(), "manager");
                     }), DispatcherPriority.Send);
                 }
             });
@@ -143,9 +143,9 @@ namespace App.Views
         /// Returns a result in every case and never throws: a login result with the downloaded
         /// content, the portal result when it has entries, or an error result. The error result has
         /// empty entry lists and a null content, so callers can tell failure by the entry count and
-        /// read the message through aez().
+        /// read the message through GetText().
         /// </summary>
-        private static async Task<PlaylistResult> FetchPlaylistAsync(Account account)
+        private static async Task<PortalResponse> FetchPlaylistAsync(Account account)
         {
             try
             {
@@ -168,7 +168,7 @@ namespace App.Views
                     {
                         var playlistUrl = string.Format("{0}/get.php?username={1}&password={2}", server, username, password);
                         var content = await client.bpa(playlistUrl);
-                        return new PlaylistResult(TextHelper.Empty, client.kd(), new List<M3UEntry>(), content, 'P', null);
+                        return new PortalResponse(TextHelper.Empty, client.kd(), new List<M3UEntry>(), content, 'P', null);
                     }
                 }
                 else
@@ -182,7 +182,7 @@ namespace App.Views
                         new PortalRequest(deviceId, TextHelper.Empty, deviceId2, TextHelper.Empty, serialNumber));
                     // A portal reply with no entries is treated as a failure and also falls
                     // through to the generic error result.
-                    if (result != null && result.bqa().Count > 0)
+                    if (result != null && result.GetItems().Count > 0)
                     {
                         return result;
                     }
@@ -203,9 +203,9 @@ namespace App.Views
                         message = message.Substring(0, index) + " " + message.Substring(index + 1, message.Length - (index + 1));
                     }
                 }
-                return new PlaylistResult(message, new List<M3UEntry>(), new List<M3UEntry>(), null, '0', null);
+                return new PortalResponse(message, new List<M3UEntry>(), new List<M3UEntry>(), null, '0', null);
             }
-            return new PlaylistResult(StringTable.afk(1089881236), new List<M3UEntry>(), new List<M3UEntry>(), null, '0', null);
+            return new PortalResponse(StringTable.afk(1089881236), new List<M3UEntry>(), new List<M3UEntry>(), null, '0', null);
         }
 
         public static void RefreshCurrentPage()
@@ -285,8 +285,8 @@ namespace App.Views
             {
                 info = await AccountEditPage2.ShowDialogAsync(account);
             }
-            // Any nonzero jr() value abandons the sign-in without saving.
-            if (info.jr() != 0)
+            // Any action but Save abandons the sign-in without saving.
+            if (info.GetAction() != AccountAction.Save)
             {
                 return;
             }

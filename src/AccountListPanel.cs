@@ -142,12 +142,12 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 	private async void SyncButton_MouseUp(object d, MouseButtonEventArgs e)
 	{
 		SessionInfo credentials = await AccountEditPage.OpenAccountAsync(null);
-		if (credentials.jr() != 0)
+		if (credentials.GetAction() != AccountAction.Save)
 		{
 			return;
 		}
 		List<Account> accounts = await AccountService.mo();
-		string name = credentials.boy();
+		string name = credentials.GetName();
 		if (accounts.Any(x => x.Name == name))
 		{
 			await ChoicePage.ChooseWithDetailAsync(name + StringTable.afk(1089881544), StringTable.afk(1089892084));
@@ -157,9 +157,9 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 		{
 			new Account
 			{
-				Name = credentials.boy(),
-				Address = credentials.jt(),
-				Mac = credentials.ju(),
+				Name = credentials.GetName(),
+				Address = credentials.GetAddress(),
+				Mac = credentials.GetMac(),
 				Username = TextHelper.Empty,
 				Password = TextHelper.Empty
 			}
@@ -170,12 +170,12 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 	private async void ImportButton_MouseUp(object d, MouseButtonEventArgs e)
 	{
 		SessionInfo credentials = await AccountEditPage2.ShowDialogAsync(null);
-		if (credentials.jr() != 0)
+		if (credentials.GetAction() != AccountAction.Save)
 		{
 			return;
 		}
 		List<Account> accounts = await AccountService.mo();
-		string name = credentials.boy();
+		string name = credentials.GetName();
 		if (accounts.Any(x => x.Name == name))
 		{
 			await ChoicePage.ChooseWithDetailAsync(name + StringTable.afk(1089881544), StringTable.afk(1089892084));
@@ -185,11 +185,11 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 		{
 			new Account
 			{
-				Name = credentials.boy(),
+				Name = credentials.GetName(),
 				Mac = TextHelper.Empty,
-				Address = credentials.jt(),
-				Username = credentials.jv(),
-				Password = credentials.jw()
+				Address = credentials.GetAddress(),
+				Username = credentials.GetUsername(),
+				Password = credentials.GetPassword()
 			}
 		});
 		MainWindow2.ShowOverlayElement(new AccountListPage());

@@ -98,7 +98,7 @@ namespace App.Views
             }
         }
 
-        public static async Task<AccountCredentials> ShowDialogAsync(Account account)
+        public static async Task<SessionInfo> ShowDialogAsync(Account account)
         {
             MainWindow2.ShowPage(new AccountEditPage2(account));
             await Task.Run(async () =>
@@ -109,7 +109,7 @@ namespace App.Views
                 }
             });
             MainWindow2.RemoveTopPage();
-            AccountCredentials result = pendingResult;
+            SessionInfo result = pendingResult;
             pendingResult = null;
             return result;
         }
@@ -136,7 +136,7 @@ namespace App.Views
 
         private void OnOverlayMouseUp(object sender, MouseButtonEventArgs e)
         {
-            pendingResult = new AccountCredentials(AccountAction.Dismiss, null, null, null, null, null);
+            pendingResult = new SessionInfo(AccountAction.Dismiss, null, null, null, null, null);
         }
 
         private void OnRootLoaded(object sender, RoutedEventArgs e)
@@ -155,12 +155,12 @@ namespace App.Views
                 return;
             }
 
-            pendingResult = new AccountCredentials(AccountAction.Save, this.NameBox.Text, this.AddressBox.Text, null, this.UsernameBox.Text, this.PasswordBox.Text);
+            pendingResult = new SessionInfo(AccountAction.Save, this.NameBox.Text, this.AddressBox.Text, null, this.UsernameBox.Text, this.PasswordBox.Text);
         }
 
         private void OnCancelClick(object sender, RoutedEventArgs e)
         {
-            pendingResult = new AccountCredentials(AccountAction.Cancel, null, null, null, null, null);
+            pendingResult = new SessionInfo(AccountAction.Cancel, null, null, null, null, null);
         }
 
         private void OnRootSizeChanged(object sender, SizeChangedEventArgs e)
@@ -249,7 +249,7 @@ namespace App.Views
         private readonly ICommand clearUsernameCommand;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private readonly ICommand clearPasswordCommand;
-        private static AccountCredentials pendingResult;
+        private static SessionInfo pendingResult;
         internal Grid RootGrid;
         internal Grid OverlayGrid;
         internal TextBlock TitleText;

@@ -213,8 +213,8 @@ namespace App.Views
             PortalMac = TextHelper.TrimOrEmpty(account.Mac);
             PortalUser = TextHelper.TrimOrEmpty(account.Username);
             PortalPass = TextHelper.TrimOrEmpty(account.Password);
-            PortalToken = TextHelper.TrimOrEmpty(portalResponse.aez());
-            PortalProfile = portalResponse.bqc();
+            PortalToken = TextHelper.TrimOrEmpty(portalResponse.GetText());
+            PortalProfile = portalResponse.GetProfile();
             windowMode = 2;
             searchBoxClearCommand = new RelayCommand(ResetFilter, null);
             using (var memoryStream = new MemoryStream(ResourceBytes.ik))
@@ -233,10 +233,10 @@ namespace App.Views
                 };
             }
 
-            if (!TextHelper.IsBlank(portalResponse.bqd()))
+            if (!TextHelper.IsBlank(portalResponse.GetContent()))
             {
                 portalNoticeBlock.Visibility = Visibility.Visible;
-                portalNoticeText.Text = portalResponse.bqd();
+                portalNoticeText.Text = portalResponse.GetContent();
             }
             else
             {
@@ -244,17 +244,17 @@ namespace App.Views
                 portalNoticeText.Text = TextHelper.Empty;
             }
 
-            if (portalResponse.bqb() == 'P')
+            if (portalResponse.GetKind() == 'P')
             {
-                SourceCollectionView = new ListCollectionView(portalResponse.bqa());
+                SourceCollectionView = new ListCollectionView(portalResponse.GetItems());
                 vodTab.IsEnabled = false;
                 sourceGenreCombo.Visibility = Visibility.Collapsed;
             }
             else
             {
-                if (portalResponse.bqa() != null && portalResponse.bqa().Count > 0)
+                if (portalResponse.GetItems() != null && portalResponse.GetItems().Count > 0)
                 {
-                    foreach (StbGenre genre in portalResponse.bqa())
+                    foreach (StbGenre genre in portalResponse.GetItems())
                     {
                         Dispatcher?.Invoke(delegate
                         {
@@ -276,9 +276,9 @@ namespace App.Views
                     sourceGenreCombo.Visibility = Visibility.Collapsed;
                 }
 
-                if (portalResponse.afa() != null && portalResponse.afa().Count > 0)
+                if (portalResponse.GetCategories() != null && portalResponse.GetCategories().Count > 0)
                 {
-                    foreach (StbCategory category in portalResponse.afa())
+                    foreach (StbCategory category in portalResponse.GetCategories())
                     {
                         Dispatcher?.Invoke(delegate
                         {
@@ -838,22 +838,22 @@ namespace App.Views
             Task.Run(async delegate
             {
                 PortalResponse portalResult = await PortalApi.pt(PortalAddress, categoryId, PortalMac, PortalToken, PortalProfile);
-                if (portalResult.bqa() != null && portalResult.bqa().Count > 0)
+                if (portalResult.GetItems() != null && portalResult.GetItems().Count > 0)
                 {
                     Dispatcher?.Invoke(delegate
                     {
-                        VodSourceCollectionView = new ListCollectionView(portalResult.bqa());
+                        VodSourceCollectionView = new ListCollectionView(portalResult.GetItems());
                     });
                 }
                 else
                 {
                     PortalResponse retryResult = await PortalApi.pt(PortalAddress, categoryId, PortalMac, TextHelper.Empty, PortalProfile);
-                    if (retryResult.bqa() != null && retryResult.bqa().Count > 0)
+                    if (retryResult.GetItems() != null && retryResult.GetItems().Count > 0)
                     {
-                        PortalToken = retryResult.aez();
+                        PortalToken = retryResult.GetText();
                         Dispatcher?.Invoke(delegate
                         {
-                            VodSourceCollectionView = new ListCollectionView(retryResult.bqa());
+                            VodSourceCollectionView = new ListCollectionView(retryResult.GetItems());
                         });
                     }
                 }
@@ -2422,11 +2422,11 @@ namespace App.Views
                     portalData = await PortalApi.pu(owner.PortalAddress, tagId, owner.PortalMac, owner.PortalToken, owner.PortalProfile);
                 }
 
-                if (portalData.bqa() != null && portalData.bqa().Count > 0)
+                if (portalData.GetItems() != null && portalData.GetItems().Count > 0)
                 {
                     owner.Dispatcher?.Invoke(delegate
                     {
-                        owner.SourceCollectionView = new ListCollectionView(portalData.bqa());
+                        owner.SourceCollectionView = new ListCollectionView(portalData.GetItems());
                     });
                 }
                 else
@@ -2440,12 +2440,12 @@ namespace App.Views
                         portalData = await PortalApi.pu(owner.PortalAddress, tagId, owner.PortalMac, TextHelper.Empty, owner.PortalProfile);
                     }
 
-                    if (portalData.bqa() != null && portalData.bqa().Count > 0)
+                    if (portalData.GetItems() != null && portalData.GetItems().Count > 0)
                     {
-                        owner.PortalToken = portalData.aez();
+                        owner.PortalToken = portalData.GetText();
                         owner.Dispatcher?.Invoke(delegate
                         {
-                            owner.SourceCollectionView = new ListCollectionView(portalData.bqa());
+                            owner.SourceCollectionView = new ListCollectionView(portalData.GetItems());
                         });
                     }
                 }

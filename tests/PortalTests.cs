@@ -76,11 +76,11 @@ public class PortalTests : IDisposable
     {
         var result = await Login();
 
-        Assert.Equal("T1", result.aez());
-        Assert.Equal(new[] { "All", "News" }, result.bqa().Cast<StbGenre>().Select(x => x.title));
-        Assert.Equal("7", Assert.Single(result.afa().Cast<StbCategory>()).id);
-        Assert.Equal("Your subscription ends soon", result.bqd());
-        Assert.NotEqual('P', result.bqb());
+        Assert.Equal("T1", result.GetText());
+        Assert.Equal(new[] { "All", "News" }, result.GetItems().Cast<StbGenre>().Select(x => x.title));
+        Assert.Equal("7", Assert.Single(result.GetCategories().Cast<StbCategory>()).id);
+        Assert.Equal("Your subscription ends soon", result.GetContent());
+        Assert.NotEqual('P', result.GetKind());
         var profileCall = server.Requests.Single(x => x.Contains("action=get_profile"));
         Assert.Contains("device_id=" + MacTokens.aik(Mac), profileCall);
         Assert.Contains("sn=" + MacTokens.aik(Mac, MacTokens.aik(Mac)), profileCall);
@@ -98,14 +98,14 @@ public class PortalTests : IDisposable
     {
         var login = await Login();
 
-        var genre = await PortalApi.pu(server.Address + "c/", "5", Mac, login.aez(), login.bqc());
-        var all = await PortalApi.ps(server.Address + "c", "*", Mac, login.aez(), login.bqc());
+        var genre = await PortalApi.pu(server.Address + "c/", "5", Mac, login.GetText(), login.GetProfile());
+        var all = await PortalApi.ps(server.Address + "c", "*", Mac, login.GetText(), login.GetProfile());
 
-        var entries = genre.bqa().Cast<M3UEntry>().ToList();
+        var entries = genre.GetItems().Cast<M3UEntry>().ToList();
         Assert.Equal(new[] { "Channel 1", "Channel 2", "Channel 3" }, entries.Select(x => x.Title));
         Assert.Equal(("1", "ffrt http://localhost/ch/1", 1, UrlKind.Live), (entries[0].Id, entries[0].Url, entries[0].UseHttpTmpLink, entries[0].UrlType));
-        Assert.Equal("T1", genre.aez());
-        Assert.Equal("Channel 9", Assert.Single(all.bqa().Cast<M3UEntry>()).Title);
+        Assert.Equal("T1", genre.GetText());
+        Assert.Equal("Channel 9", Assert.Single(all.GetItems().Cast<M3UEntry>()).Title);
     }
 
     [Fact]
@@ -113,12 +113,12 @@ public class PortalTests : IDisposable
     {
         var login = await Login();
 
-        var stale = await PortalApi.pu(server.Address + "c/", "5", Mac, "T0", login.bqc());
-        var fresh = await PortalApi.pu(server.Address + "c/", "5", Mac, "", login.bqc());
+        var stale = await PortalApi.pu(server.Address + "c/", "5", Mac, "T0", login.GetProfile());
+        var fresh = await PortalApi.pu(server.Address + "c/", "5", Mac, "", login.GetProfile());
 
-        Assert.Empty(stale.bqa());
-        Assert.Equal(3, fresh.bqa().Count);
-        Assert.Equal("T2", fresh.aez());
+        Assert.Empty(stale.GetItems());
+        Assert.Equal(3, fresh.GetItems().Count);
+        Assert.Equal("T2", fresh.GetText());
         Assert.Equal(2, server.Requests.Count(x => x.Contains("action=get_profile") && x.Contains("device_id=")));
     }
 
@@ -127,8 +127,8 @@ public class PortalTests : IDisposable
     {
         var login = await Login();
 
-        var live = await PortalApi.ps(server.Address + "c/", UrlKind.Live, Mac, "ffrt http://localhost/ch/1", "1", login.aez(), login.bqc());
-        var none = await PortalApi.ps(server.Address + "c/", UrlKind.Live, Mac, "ffrt http://localhost/ch/2", "2", login.aez(), login.bqc());
+        var live = await PortalApi.ps(server.Address + "c/", UrlKind.Live, Mac, "ffrt http://localhost/ch/1", "1", login.GetText(), login.GetProfile());
+        var none = await PortalApi.ps(server.Address + "c/", UrlKind.Live, Mac, "ffrt http://localhost/ch/2", "2", login.GetText(), login.GetProfile());
 
         Assert.Equal(("http://stream.test/1.ts", "T1"), (live.Link, live.Token));
         var programme = Assert.Single(live.Epg);

@@ -37,11 +37,11 @@ namespace belreren.Classes
                     var stored = accounts.Find(x => x.Name == account.Name);
                     if (stored != null)
                     {
-                        stored.Name = info.boy() ?? stored.Name;
-                        stored.Address = info.jt() ?? stored.Address;
-                        stored.Mac = info.ju() ?? stored.Mac;
-                        stored.Username = info.jv() ?? stored.Username;
-                        stored.Password = info.jw() ?? stored.Password;
+                        stored.Name = info.GetName() ?? stored.Name;
+                        stored.Address = info.GetAddress() ?? stored.Address;
+                        stored.Mac = info.GetMac() ?? stored.Mac;
+                        stored.Username = info.GetUsername() ?? stored.Username;
+                        stored.Password = info.GetPassword() ?? stored.Password;
                         Save(accounts);
                     }
                 }

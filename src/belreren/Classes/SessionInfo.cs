@@ -1,5 +1,3 @@
-global using AccountCredentials = belreren.Classes.SessionInfo;
-
 namespace belreren.Classes
 {
     /// <summary>
@@ -38,16 +36,16 @@ namespace belreren.Classes
             this.password = password;
         }
 
-        public AccountAction jr() => action;
+        public AccountAction GetAction() => action;
 
-        public string boy() => name;
+        public string GetName() => name;
 
-        public string jt() => address;
+        public string GetAddress() => address;
 
-        public string ju() => mac;
+        public string GetMac() => mac;
 
-        public string jv() => username;
+        public string GetUsername() => username;
 
-        public string jw() => password;
+        public string GetPassword() => password;
     }
 }

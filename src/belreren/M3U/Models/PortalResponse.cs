@@ -1,5 +1,3 @@
-global using PlaylistResult = belreren.M3U.Models.PortalResponse;
-
 using System.Collections;
 
 namespace belreren.M3U.Models
@@ -7,7 +5,7 @@ namespace belreren.M3U.Models
     /// <summary>
     /// The result of opening an account or loading a list: a text (the token or a message), the
     /// items, the video categories, the content (a notice or message, or the playlist text),
-    /// the type ('P' for a playlist from a server with user name) and the portal profile.
+    /// the kind ('P' for a playlist from a server with user name) and the portal profile.
     /// </summary>
     public class PortalResponse
     {
@@ -15,31 +13,31 @@ namespace belreren.M3U.Models
         private readonly IList items;
         private readonly IList vodCategories;
         private readonly string content;
-        private readonly char type;
+        private readonly char kind;
         private readonly ProfileInfo profile;
 
-        public PortalResponse(string text, IList items, IList vodCategories, string content, char type, ProfileInfo profile)
+        public PortalResponse(string text, IList items, IList vodCategories, string content, char kind, ProfileInfo profile)
         {
             this.text = text;
             this.items = items;
             this.vodCategories = vodCategories;
             this.content = content;
-            this.type = type;
+            this.kind = kind;
             this.profile = profile;
         }
 
-        public string aez() => text;
+        public string GetText() => text;
 
-        public void aez(string value) => text = value;
+        public void SetText(string value) => text = value;
 
-        public IList bqa() => items;
+        public IList GetItems() => items;
 
-        public IList afa() => vodCategories;
+        public IList GetCategories() => vodCategories;
 
-        public string bqd() => content;
+        public string GetContent() => content;
 
-        public char bqb() => type;
+        public char GetKind() => kind;
 
-        public ProfileInfo bqc() => profile;
+        public ProfileInfo GetProfile() => profile;
     }
 }
