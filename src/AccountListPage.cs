@@ -53,7 +53,7 @@ namespace App.Views
             this.tiles.Clear();
             this.GridPanel.Children.RemoveRange(0, this.GridPanel.Children.Count);
             this.ListPanel.Children.RemoveRange(0, this.ListPanel.Children.Count);
-            var accounts = await AccountService.mo();
+            var accounts = await AccountService.GetAccountsAsync();
             // Each card is added through its own Invoke, with a 10 ms pause between accounts. This
             // lets the UI render and animate cards one at a time instead of blocking on a single
             // long batch. The list panel is shown only after the last card has been added.
@@ -74,7 +74,7 @@ namespace App.Views
             this.tiles.Clear();
             this.GridPanel.Children.RemoveRange(0, this.GridPanel.Children.Count);
             this.ListPanel.Children.RemoveRange(0, this.ListPanel.Children.Count);
-            var accounts = await AccountService.mo();
+            var accounts = await AccountService.GetAccountsAsync();
             // The size is read once, before the background loop starts, so every tile in one
             // refresh gets the same size.
             var tileSize = MainWindow2.AppSettings.Instance.AccountSize;
@@ -161,22 +161,22 @@ namespace App.Views
                     var password = Uri.EscapeDataString(account.Password ?? TextHelper.Empty);
                     var apiUrl = string.Format("{0}/player_api.php?username={1}&password={2}", server, username, password);
                     var client = new ChannelClient();
-                    var isExists = await client.ke(apiUrl);
+                    var isAuthorized = await client.CheckAccountAsync(apiUrl);
                     // If this check is false the method falls through to the generic error result
                     // at the end rather than returning here.
-                    if (isExists)
+                    if (isAuthorized)
                     {
                         var playlistUrl = string.Format("{0}/get.php?username={1}&password={2}", server, username, password);
-                        var content = await client.bpa(playlistUrl);
-                        return new PortalResponse(TextHelper.Empty, client.kd(), new List<M3UEntry>(), content, 'P', null);
+                        var content = await client.DownloadPlaylistAsync(playlistUrl);
+                        return new PortalResponse(TextHelper.Empty, client.GetEntries(), new List<M3UEntry>(), content, 'P', null);
                     }
                 }
                 else
                 {
-                    var deviceId = MacTokens.aik(account.Mac);
-                    var deviceId2 = MacTokens.ail(account.Mac);
-                    var serialNumber = MacTokens.aik(account.Mac, deviceId);
-                    var result = await PortalApi.ps(
+                    var deviceId = MacTokens.DeviceId(account.Mac);
+                    var deviceId2 = MacTokens.DeviceId2(account.Mac);
+                    var serialNumber = MacTokens.SerialNumber(account.Mac, deviceId);
+                    var result = await PortalApi.LoginAsync(
                         TextHelper.TrimOrEmpty(account.Address),
                         TextHelper.TrimOrEmpty(account.Mac),
                         new PortalRequest(deviceId, TextHelper.Empty, deviceId2, TextHelper.Empty, serialNumber));
@@ -234,7 +234,7 @@ namespace App.Views
             {
                 return;
             }
-            await AccountService.bpe(args.Account);
+            await AccountService.RemoveAccountAsync(args.Account);
             var storyboard = (Storyboard)this.FindResource("HideAnimation");
             var clone = storyboard.Clone();
             clone.Completed += args.ako;
@@ -292,7 +292,7 @@ namespace App.Views
             }
             await Task.Run(async () =>
             {
-                await AccountService.mo(account, info);
+                await AccountService.UpdateAccountAsync(account, info);
                 // The cached delegate is created on first use and reused afterwards. It runs at
                 // Background priority, after the account has been saved.
                 Application.Current.Dispatcher?.Invoke(

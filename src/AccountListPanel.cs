@@ -146,7 +146,7 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 		{
 			return;
 		}
-		List<Account> accounts = await AccountService.mo();
+		List<Account> accounts = await AccountService.GetAccountsAsync();
 		string name = credentials.GetName();
 		if (accounts.Any(x => x.Name == name))
 		{
@@ -174,7 +174,7 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 		{
 			return;
 		}
-		List<Account> accounts = await AccountService.mo();
+		List<Account> accounts = await AccountService.GetAccountsAsync();
 		string name = credentials.GetName();
 		if (accounts.Any(x => x.Name == name))
 		{

@@ -753,7 +753,7 @@ namespace App.Views
                         Task.Run(async delegate
                         {
                             var authChecker = new AuthChecker();
-                            if (await authChecker.kd(fileName))
+                            if (await authChecker.LoadFileAsync(fileName))
                             {
                                 Dispatcher?.Invoke(delegate
                                 {
@@ -837,7 +837,7 @@ namespace App.Views
             VodSourceCollectionView = new ListCollectionView(new List<M3UEntry>());
             Task.Run(async delegate
             {
-                PortalResponse portalResult = await PortalApi.pt(PortalAddress, categoryId, PortalMac, PortalToken, PortalProfile);
+                PortalResponse portalResult = await PortalApi.GetCategoryVideosAsync(PortalAddress, categoryId, PortalMac, PortalToken, PortalProfile);
                 if (portalResult.GetItems() != null && portalResult.GetItems().Count > 0)
                 {
                     Dispatcher?.Invoke(delegate
@@ -847,7 +847,7 @@ namespace App.Views
                 }
                 else
                 {
-                    PortalResponse retryResult = await PortalApi.pt(PortalAddress, categoryId, PortalMac, TextHelper.Empty, PortalProfile);
+                    PortalResponse retryResult = await PortalApi.GetCategoryVideosAsync(PortalAddress, categoryId, PortalMac, TextHelper.Empty, PortalProfile);
                     if (retryResult.GetItems() != null && retryResult.GetItems().Count > 0)
                     {
                         PortalToken = retryResult.GetText();
@@ -1068,10 +1068,10 @@ namespace App.Views
                             entry.Url = string.Format(StringTable.afk(1089880154), entry.Id);
                         }
 
-                        playEntry = await PortalApi.ps(PortalAddress, entry.UrlType, PortalMac, entry.Url, entry.Id, PortalToken, PortalProfile);
+                        playEntry = await PortalApi.CreateLinkAsync(PortalAddress, entry.UrlType, PortalMac, entry.Url, entry.Id, PortalToken, PortalProfile);
                         if (playEntry == null)
                         {
-                            playEntry = await PortalApi.ps(PortalAddress, entry.UrlType, PortalMac, entry.Url, entry.Id, null, PortalProfile);
+                            playEntry = await PortalApi.CreateLinkAsync(PortalAddress, entry.UrlType, PortalMac, entry.Url, entry.Id, null, PortalProfile);
                         }
 
                         if (playEntry != null)
@@ -1085,10 +1085,10 @@ namespace App.Views
                         requestLink = !entry.Url.StartsWith(StringTable.afk(1089880188)) | isTemporaryLink;
                         if (entry.UrlType == UrlKind.Vod & requestLink)
                         {
-                            playEntry = await PortalApi.ps(PortalAddress, UrlKind.Vod, PortalMac, entry.Url, entry.Id, PortalToken, PortalProfile);
+                            playEntry = await PortalApi.CreateLinkAsync(PortalAddress, UrlKind.Vod, PortalMac, entry.Url, entry.Id, PortalToken, PortalProfile);
                             if (playEntry == null)
                             {
-                                playEntry = await PortalApi.ps(PortalAddress, UrlKind.Vod, PortalMac, entry.Url, entry.Id, null, PortalProfile);
+                                playEntry = await PortalApi.CreateLinkAsync(PortalAddress, UrlKind.Vod, PortalMac, entry.Url, entry.Id, null, PortalProfile);
                             }
 
                             if (playEntry != null)
@@ -2415,11 +2415,11 @@ namespace App.Views
                 PortalResponse portalData;
                 if (tagId == "*")
                 {
-                    portalData = await PortalApi.ps(owner.PortalAddress, tagId, owner.PortalMac, owner.PortalToken, owner.PortalProfile);
+                    portalData = await PortalApi.GetAllChannelsAsync(owner.PortalAddress, tagId, owner.PortalMac, owner.PortalToken, owner.PortalProfile);
                 }
                 else
                 {
-                    portalData = await PortalApi.pu(owner.PortalAddress, tagId, owner.PortalMac, owner.PortalToken, owner.PortalProfile);
+                    portalData = await PortalApi.GetGenreChannelsAsync(owner.PortalAddress, tagId, owner.PortalMac, owner.PortalToken, owner.PortalProfile);
                 }
 
                 if (portalData.GetItems() != null && portalData.GetItems().Count > 0)
@@ -2433,11 +2433,11 @@ namespace App.Views
                 {
                     if (tagId == "*")
                     {
-                        portalData = await PortalApi.ps(owner.PortalAddress, tagId, owner.PortalMac, TextHelper.Empty, owner.PortalProfile);
+                        portalData = await PortalApi.GetAllChannelsAsync(owner.PortalAddress, tagId, owner.PortalMac, TextHelper.Empty, owner.PortalProfile);
                     }
                     else
                     {
-                        portalData = await PortalApi.pu(owner.PortalAddress, tagId, owner.PortalMac, TextHelper.Empty, owner.PortalProfile);
+                        portalData = await PortalApi.GetGenreChannelsAsync(owner.PortalAddress, tagId, owner.PortalMac, TextHelper.Empty, owner.PortalProfile);
                     }
 
                     if (portalData.GetItems() != null && portalData.GetItems().Count > 0)

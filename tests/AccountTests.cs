@@ -15,7 +15,7 @@ public class AccountTests
     {
         TestHome.UseFresh();
 
-        Assert.Empty(await AccountService.mo());
+        Assert.Empty(await AccountService.GetAccountsAsync());
     }
 
     [Fact]
@@ -25,7 +25,7 @@ public class AccountTests
         UpdateVIPInfo.UpdateAllAccounts(new List<Account> { Portal }, true);
         UpdateVIPInfo.UpdateAllAccounts(new List<Account> { Server }, true);
 
-        var accounts = await AccountService.mo();
+        var accounts = await AccountService.GetAccountsAsync();
 
         Assert.Equal(2, accounts.Count);
         Assert.Equal(("Portal", "http://portal.test/c/", "00:1A:79:00:00:01"), (accounts[0].Name, accounts[0].Address, accounts[0].Mac));
@@ -38,9 +38,9 @@ public class AccountTests
         TestHome.UseFresh();
         UpdateVIPInfo.UpdateAllAccounts(new List<Account> { Portal, Server }, true);
 
-        await AccountService.mo(Server, new SessionInfo(AccountAction.Save, "Server", "http://moved.test", null, "user2", "pass2"));
+        await AccountService.UpdateAccountAsync(Server, new SessionInfo(AccountAction.Save, "Server", "http://moved.test", null, "user2", "pass2"));
 
-        var edited = (await AccountService.mo())[1];
+        var edited = (await AccountService.GetAccountsAsync())[1];
         Assert.Equal(("http://moved.test", "", "user2", "pass2"), (edited.Address, edited.Mac, edited.Username, edited.Password));
     }
 
@@ -50,8 +50,8 @@ public class AccountTests
         TestHome.UseFresh();
         UpdateVIPInfo.UpdateAllAccounts(new List<Account> { Portal, Server }, true);
 
-        await AccountService.bpe(Portal);
+        await AccountService.RemoveAccountAsync(Portal);
 
-        Assert.Equal("Server", Assert.Single(await AccountService.mo()).Name);
+        Assert.Equal("Server", Assert.Single(await AccountService.GetAccountsAsync()).Name);
     }
 }

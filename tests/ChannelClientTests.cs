@@ -25,9 +25,9 @@ public class ChannelClientTests
         using var server = new FakeServer(Answer);
         var client = new ChannelClient();
 
-        Assert.True(await client.ke(server.Address + "player_api.php?username=u&password=good"));
-        Assert.False(await client.ke(server.Address + "player_api.php?username=u&password=bad"));
-        Assert.False(await client.ke(server.Address + "player_api.php?username=u&password=none"));
+        Assert.True(await client.CheckAccountAsync(server.Address + "player_api.php?username=u&password=good"));
+        Assert.False(await client.CheckAccountAsync(server.Address + "player_api.php?username=u&password=bad"));
+        Assert.False(await client.CheckAccountAsync(server.Address + "player_api.php?username=u&password=none"));
     }
 
     [Fact]
@@ -36,9 +36,9 @@ public class ChannelClientTests
         using var server = new FakeServer(Answer);
         var client = new ChannelClient();
 
-        Assert.Equal(Playlist, await client.bpa(server.Address + "get.php?username=u&password=good"));
+        Assert.Equal(Playlist, await client.DownloadPlaylistAsync(server.Address + "get.php?username=u&password=good"));
 
-        var entries = client.kd();
+        var entries = client.GetEntries();
         Assert.Equal(2, entries.Count);
         Assert.Equal(("News One", "http://server.test/live/1.ts", "news.one"), (entries[0].Title, entries[0].Url, entries[0].Id));
         Assert.Equal(("Film, the second", "http://server.test/movie/2.mp4"), (entries[1].Title, entries[1].Url));

@@ -11,7 +11,7 @@ public class PlaylistFileTests
         var path = Path.Combine(TestHome.UseFresh(), "list" + extension);
         File.WriteAllText(path, text);
         var checker = new AuthChecker();
-        return (await checker.kd(path), checker);
+        return (await checker.LoadFileAsync(path), checker);
     }
 
     [Fact]

@@ -67,8 +67,8 @@ public class PortalTests : IDisposable
 
     private Task<PortalResponse> Login()
     {
-        var deviceId = MacTokens.aik(Mac);
-        return PortalApi.ps(server.Address + "c/", Mac, new PortalRequest(deviceId, "", MacTokens.ail(Mac), "", MacTokens.aik(Mac, deviceId)));
+        var deviceId = MacTokens.DeviceId(Mac);
+        return PortalApi.LoginAsync(server.Address + "c/", Mac, new PortalRequest(deviceId, "", MacTokens.DeviceId2(Mac), "", MacTokens.SerialNumber(Mac, deviceId)));
     }
 
     [Fact]
@@ -82,15 +82,15 @@ public class PortalTests : IDisposable
         Assert.Equal("Your subscription ends soon", result.GetContent());
         Assert.NotEqual('P', result.GetKind());
         var profileCall = server.Requests.Single(x => x.Contains("action=get_profile"));
-        Assert.Contains("device_id=" + MacTokens.aik(Mac), profileCall);
-        Assert.Contains("sn=" + MacTokens.aik(Mac, MacTokens.aik(Mac)), profileCall);
+        Assert.Contains("device_id=" + MacTokens.DeviceId(Mac), profileCall);
+        Assert.Contains("sn=" + MacTokens.SerialNumber(Mac, MacTokens.DeviceId(Mac)), profileCall);
         Assert.DoesNotContain("signature=", profileCall);
     }
 
     [Fact]
     public async Task LoginFailsWhenThePortalIsNotThere()
     {
-        await Assert.ThrowsAnyAsync<Exception>(() => PortalApi.ps(server.Address + "elsewhere/", "00:00:00:00:00:00", new PortalRequest("", "", "", "", "")));
+        await Assert.ThrowsAnyAsync<Exception>(() => PortalApi.LoginAsync(server.Address + "elsewhere/", "00:00:00:00:00:00", new PortalRequest("", "", "", "", "")));
     }
 
     [Fact]
@@ -98,8 +98,8 @@ public class PortalTests : IDisposable
     {
         var login = await Login();
 
-        var genre = await PortalApi.pu(server.Address + "c/", "5", Mac, login.GetText(), login.GetProfile());
-        var all = await PortalApi.ps(server.Address + "c", "*", Mac, login.GetText(), login.GetProfile());
+        var genre = await PortalApi.GetGenreChannelsAsync(server.Address + "c/", "5", Mac, login.GetText(), login.GetProfile());
+        var all = await PortalApi.GetAllChannelsAsync(server.Address + "c", "*", Mac, login.GetText(), login.GetProfile());
 
         var entries = genre.GetItems().Cast<M3UEntry>().ToList();
         Assert.Equal(new[] { "Channel 1", "Channel 2", "Channel 3" }, entries.Select(x => x.Title));
@@ -113,8 +113,8 @@ public class PortalTests : IDisposable
     {
         var login = await Login();
 
-        var stale = await PortalApi.pu(server.Address + "c/", "5", Mac, "T0", login.GetProfile());
-        var fresh = await PortalApi.pu(server.Address + "c/", "5", Mac, "", login.GetProfile());
+        var stale = await PortalApi.GetGenreChannelsAsync(server.Address + "c/", "5", Mac, "T0", login.GetProfile());
+        var fresh = await PortalApi.GetGenreChannelsAsync(server.Address + "c/", "5", Mac, "", login.GetProfile());
 
         Assert.Empty(stale.GetItems());
         Assert.Equal(3, fresh.GetItems().Count);
@@ -127,8 +127,8 @@ public class PortalTests : IDisposable
     {
         var login = await Login();
 
-        var live = await PortalApi.ps(server.Address + "c/", UrlKind.Live, Mac, "ffrt http://localhost/ch/1", "1", login.GetText(), login.GetProfile());
-        var none = await PortalApi.ps(server.Address + "c/", UrlKind.Live, Mac, "ffrt http://localhost/ch/2", "2", login.GetText(), login.GetProfile());
+        var live = await PortalApi.CreateLinkAsync(server.Address + "c/", UrlKind.Live, Mac, "ffrt http://localhost/ch/1", "1", login.GetText(), login.GetProfile());
+        var none = await PortalApi.CreateLinkAsync(server.Address + "c/", UrlKind.Live, Mac, "ffrt http://localhost/ch/2", "2", login.GetText(), login.GetProfile());
 
         Assert.Equal(("http://stream.test/1.ts", "T1"), (live.Link, live.Token));
         var programme = Assert.Single(live.Epg);

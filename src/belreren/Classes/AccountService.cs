@@ -18,7 +18,7 @@ namespace belreren.Classes
         /// <summary>
         /// The stored accounts; an empty list when none were saved yet.
         /// </summary>
-        public static Task<List<Account>> mo()
+        public static Task<List<Account>> GetAccountsAsync()
         {
             return Task.Run(Load);
         }
@@ -27,7 +27,7 @@ namespace belreren.Classes
         /// Gives the stored account of that name the dialog's values; a value the dialog did not
         /// carry (null) keeps the stored one.
         /// </summary>
-        public static Task mo(Account account, SessionInfo info)
+        public static Task UpdateAccountAsync(Account account, SessionInfo info)
         {
             return Task.Run(() =>
             {
@@ -48,7 +48,7 @@ namespace belreren.Classes
             });
         }
 
-        public static Task bpe(Account account)
+        public static Task RemoveAccountAsync(Account account)
         {
             return Task.Run(() =>
             {

@@ -16,7 +16,7 @@ namespace belreren.M3U.Models
         /// <summary>
         /// True when the file holds entries.
         /// </summary>
-        public async Task<bool> kd(string fileName)
+        public async Task<bool> LoadFileAsync(string fileName)
         {
             var text = await Task.Run(() => File.ReadAllText(fileName));
             LoadedPlaylist = string.Equals(Path.GetExtension(fileName), ".xspf", StringComparison.OrdinalIgnoreCase) ? Xspf(text) : M3UPlaylist.Parse(text);

@@ -15,24 +15,24 @@ namespace belreren.M3U.Models
         /// <summary>
         /// True when the server answers user_info.auth 1.
         /// </summary>
-        public async Task<bool> ke(string apiUrl)
+        public async Task<bool> CheckAccountAsync(string apiUrl)
         {
             var reply = JsonParser.FromJson<ApiReply>(await PortalApi.Http.GetStringAsync(apiUrl));
             return reply?.user_info != null && reply.user_info.auth == 1;
         }
 
         /// <summary>
-        /// Downloads the playlist, parses it into the entries that kd() returns, and returns its
+        /// Downloads the playlist, parses it into the entries that GetEntries() returns, and returns its
         /// text.
         /// </summary>
-        public async Task<string> bpa(string playlistUrl)
+        public async Task<string> DownloadPlaylistAsync(string playlistUrl)
         {
             var text = await PortalApi.Http.GetStringAsync(playlistUrl);
             entries = M3UPlaylist.Parse(text).Entries;
             return text;
         }
 
-        public List<M3UEntry> kd() => entries;
+        public List<M3UEntry> GetEntries() => entries;
 
         private class ApiReply
         {

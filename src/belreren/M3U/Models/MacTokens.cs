@@ -12,7 +12,7 @@ namespace belreren.M3U.Models
         /// <summary>
         /// The device id: the SHA-256 of the upper-case MAC, as upper-case hex.
         /// </summary>
-        public static string aik(string mac)
+        public static string DeviceId(string mac)
         {
             using (var sha = SHA256.Create())
             {
@@ -23,18 +23,18 @@ namespace belreren.M3U.Models
         /// <summary>
         /// The second device id: the SHA-256 of the device id, as upper-case hex.
         /// </summary>
-        public static string ail(string mac)
+        public static string DeviceId2(string mac)
         {
             using (var sha = SHA256.Create())
             {
-                return Hex(sha.ComputeHash(Encoding.UTF8.GetBytes(aik(mac))));
+                return Hex(sha.ComputeHash(Encoding.UTF8.GetBytes(DeviceId(mac))));
             }
         }
 
         /// <summary>
         /// The serial number: the first 13 upper-case hex digits of the MD5 of MAC and device id.
         /// </summary>
-        public static string aik(string mac, string deviceId)
+        public static string SerialNumber(string mac, string deviceId)
         {
             using (var md5 = MD5.Create())
             {

@@ -23,7 +23,7 @@ namespace belreren.M3U.Models
         /// Logs in: handshake for a token, the profile, the live genres and the video categories.
         /// The text is the token and the content the portal's notice.
         /// </summary>
-        public static async Task<PortalResponse> ps(string address, string mac, PortalRequest request)
+        public static async Task<PortalResponse> LoginAsync(string address, string mac, PortalRequest request)
         {
             var profile = new ProfileInfo { Request = request };
             var token = await Handshake(address, mac, profile);
@@ -35,7 +35,7 @@ namespace belreren.M3U.Models
         /// <summary>
         /// All live channels.
         /// </summary>
-        public static Task<PortalResponse> ps(string address, string genreId, string mac, string token, ProfileInfo profile)
+        public static Task<PortalResponse> GetAllChannelsAsync(string address, string genreId, string mac, string token, ProfileInfo profile)
         {
             return Entries(address, mac, token, profile, async used => Map((await Get<StbPage>(address, mac, used, "type=itv&action=get_all_channels"))?.data, UrlKind.Live));
         }
@@ -43,7 +43,7 @@ namespace belreren.M3U.Models
         /// <summary>
         /// The live channels of a genre, from every page.
         /// </summary>
-        public static Task<PortalResponse> pu(string address, string genreId, string mac, string token, ProfileInfo profile)
+        public static Task<PortalResponse> GetGenreChannelsAsync(string address, string genreId, string mac, string token, ProfileInfo profile)
         {
             return Entries(address, mac, token, profile, used => Pages(address, mac, used, "type=itv&action=get_ordered_list&genre=" + Uri.EscapeDataString(genreId), UrlKind.Live));
         }
@@ -51,7 +51,7 @@ namespace belreren.M3U.Models
         /// <summary>
         /// The videos of a category, from every page.
         /// </summary>
-        public static Task<PortalResponse> pt(string address, string categoryId, string mac, string token, ProfileInfo profile)
+        public static Task<PortalResponse> GetCategoryVideosAsync(string address, string categoryId, string mac, string token, ProfileInfo profile)
         {
             return Entries(address, mac, token, profile, used => Pages(address, mac, used, "type=vod&action=get_ordered_list&category=" + Uri.EscapeDataString(categoryId), UrlKind.Vod));
         }
@@ -61,7 +61,7 @@ namespace belreren.M3U.Models
         /// of a live channel. Null when the portal gives no link, so the caller can try again
         /// with a blank token, which makes a fresh handshake first.
         /// </summary>
-        public static async Task<PlayEntry> ps(string address, UrlKind kind, string mac, string cmd, string id, string token, ProfileInfo profile)
+        public static async Task<PlayEntry> CreateLinkAsync(string address, UrlKind kind, string mac, string cmd, string id, string token, ProfileInfo profile)
         {
             try
             {
