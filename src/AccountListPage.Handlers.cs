@@ -29,7 +29,7 @@ namespace App.Views
             /// <summary>
             /// Shows the account list anew once a sign-in has been saved.
             /// </summary>
-            internal void ajr()
+            internal void ShowAccountList()
             {
                 MainWindow2.ShowOverlayElement(new AccountListPage());
             }
@@ -41,7 +41,7 @@ namespace App.Views
             /// After the removed account's fade-out, takes its tile and card out of the panels
             /// and lists.
             /// </summary>
-            internal void ako(object sender, EventArgs e)
+            internal void OnAccountFaded(object sender, EventArgs e)
             {
                 FindTile = tile => tile.GetAccount() == Account;
                 FindRow = card => card.GetAccount() == Account;
@@ -65,7 +65,7 @@ namespace App.Views
             /// <summary>
             /// Sort state 0: the tiles in load order.
             /// </summary>
-            internal void amb(object sender, EventArgs e)
+            internal void OnGridFaded(object sender, EventArgs e)
             {
                 Owner.ShowInOrder(Owner.GridPanel, Owner.tiles);
             }
@@ -76,7 +76,7 @@ namespace App.Views
             /// <summary>
             /// Sort states 1 and 2: the tiles by account name, ascending when Visible is true.
             /// </summary>
-            internal void amx(object sender, EventArgs e)
+            internal void OnGridFaded(object sender, EventArgs e)
             {
                 var ordered = Visible
                     ? Owner.tiles.OrderBy(DelegateCache.TileNameSelector ?? (DelegateCache.TileNameSelector = tile => tile.GetAccount().Name))
@@ -90,7 +90,7 @@ namespace App.Views
             /// <summary>
             /// Sort states 1 and 2: the cards by account name, ascending when Visible is true.
             /// </summary>
-            internal void aoe(object sender, EventArgs e)
+            internal void OnListFaded(object sender, EventArgs e)
             {
                 var ordered = Visible
                     ? Owner.cards.OrderBy(DelegateCache.RowNameSelector ?? (DelegateCache.RowNameSelector = card => card.GetAccount().Name))
@@ -104,7 +104,7 @@ namespace App.Views
             /// <summary>
             /// Sort state 0: the cards in load order.
             /// </summary>
-            internal void aos(object sender, EventArgs e)
+            internal void OnListFaded(object sender, EventArgs e)
             {
                 Owner.ShowInOrder(Owner.ListPanel, Owner.cards);
             }

@@ -32,11 +32,11 @@ namespace App.Views
         private async void OnGridLoaded(object sender, RoutedEventArgs e)
         {
             var loginPage = new LoginPage();
-            loginPage.ih("/assets/icons/search.png");
-            loginPage.ih((UIElement)this.accountPanel);
-            loginPage.ih(new TextChangedEventHandler(this.OnSearchTextChanged));
+            loginPage.SetTitle("/assets/icons/search.png");
+            loginPage.SetContent(this.accountPanel);
+            loginPage.SetSearchHandler(this.OnSearchTextChanged);
             MainWindow2.ShowSearchView(loginPage);
-            await ((AccountListPanel)loginPage.bow()).ApplyAccountViewAsync(true);
+            await this.accountPanel.ApplyAccountViewAsync(true);
             var storyboard = (Storyboard)this.FindResource("HideAnimation");
             // A clone is used, so the handler attached here does not accumulate on the shared
             // resource.
@@ -237,7 +237,7 @@ namespace App.Views
             await AccountService.RemoveAccountAsync(args.Account);
             var storyboard = (Storyboard)this.FindResource("HideAnimation");
             var clone = storyboard.Clone();
-            clone.Completed += args.ako;
+            clone.Completed += args.OnAccountFaded;
             clone.Begin(args.Anchor);
         }
 
@@ -296,7 +296,7 @@ namespace App.Views
                 // The cached delegate is created on first use and reused afterwards. It runs at
                 // Background priority, after the account has been saved.
                 Application.Current.Dispatcher?.Invoke(
-                    DelegateCache.ShowAction ?? (DelegateCache.ShowAction = new Action(DelegateCache.Instance.ajr)),
+                    DelegateCache.ShowAction ?? (DelegateCache.ShowAction = new Action(DelegateCache.Instance.ShowAccountList)),
                     DispatcherPriority.Background);
             });
         }
@@ -306,7 +306,7 @@ namespace App.Views
             var args = new GridFadeArgs { Owner = this, Visible = visible };
             args.Storyboard = (Storyboard)this.FindResource("HideAnimation");
             var clone = args.Storyboard.Clone();
-            clone.Completed += args.amx;
+            clone.Completed += args.OnGridFaded;
             clone.Begin(this.GridPanel);
         }
 
@@ -315,7 +315,7 @@ namespace App.Views
             var context = new GridFadeContext { Owner = this };
             context.Storyboard = (Storyboard)this.FindResource("HideAnimation");
             var clone = context.Storyboard.Clone();
-            clone.Completed += context.amb;
+            clone.Completed += context.OnGridFaded;
             clone.Begin(this.GridPanel);
         }
 
@@ -324,7 +324,7 @@ namespace App.Views
             var args = new ListFadeArgs { Owner = this, Visible = visible };
             args.Storyboard = (Storyboard)this.FindResource("HideAnimation");
             var clone = args.Storyboard.Clone();
-            clone.Completed += args.aoe;
+            clone.Completed += args.OnListFaded;
             clone.Begin(this.ListPanel);
         }
 
@@ -333,7 +333,7 @@ namespace App.Views
             var context = new ListFadeContext { Owner = this };
             context.Storyboard = (Storyboard)this.FindResource("HideAnimation");
             var clone = context.Storyboard.Clone();
-            clone.Completed += context.aos;
+            clone.Completed += context.OnListFaded;
             clone.Begin(this.ListPanel);
         }
 

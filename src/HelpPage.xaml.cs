@@ -12,7 +12,7 @@ public sealed partial class HelpPage : Page {
 		// Each time the grid loads, a fresh view is built and shown, so loading again shows it
 		// again.
 		var view = new LoginPage();
-		view.SetSource("Help");
+		view.SetTitle("Help");
 		MainWindow2.ShowSearchView(view);
 	}
 }

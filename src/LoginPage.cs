@@ -14,19 +14,15 @@ public sealed class LoginPage {
 
 	private TextChangedEventHandler searchHandler;
 
-	public void ih(string text) => this.title = text;
+	public void SetTitle(string text) => this.title = text;
 
-	public void SetSource(string text) => this.ih(text);
+	public void SetContent(UIElement element) => this.content = element;
 
-	public void ih(UIElement element) => this.content = element;
+	public void SetSearchHandler(TextChangedEventHandler handler) => this.searchHandler = handler;
 
-	public void ih(TextChangedEventHandler handler) => this.searchHandler = handler;
+	public string GetTitle() => this.title;
 
-	public string PlayerName() => this.title;
+	public UIElement GetContent() => this.content;
 
-	public UIElement bow() => this.content;
-
-	public UIElement GetContextBoxContent1ChildFrameworkElement() => this.bow();
-
-	public TextChangedEventHandler InputFuncTextBoxChangedEventHandler() => this.searchHandler;
+	public TextChangedEventHandler GetSearchHandler() => this.searchHandler;
 }

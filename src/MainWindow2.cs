@@ -363,7 +363,7 @@ namespace App.Views {
             myStoryboard.Completed += new EventHandler(SearchViewIn_Completed);
             myStoryboard.Begin(resultsPanel);
             animationtag = false;
-            titleText.Text = d.PlayerName();
+            titleText.Text = d.GetTitle();
 
             // Detaches the previous page's handler, so only the current page reacts to search text
             // changes.
@@ -371,20 +371,20 @@ namespace App.Views {
                 searchTextBox.TextChanged -= SearchTextChangedEventHandler;
             }
 
-            if (d.InputFuncTextBoxChangedEventHandler() != null) {
+            if (d.GetSearchHandler() != null) {
                 searchArea.Visibility = Visibility.Visible;
-                SearchTextChangedEventHandler = d.InputFuncTextBoxChangedEventHandler();
-                searchTextBox.TextChanged += d.InputFuncTextBoxChangedEventHandler();
+                SearchTextChangedEventHandler = d.GetSearchHandler();
+                searchTextBox.TextChanged += d.GetSearchHandler();
             } else {
                 searchArea.Visibility = Visibility.Collapsed;
             }
-            if (d.GetContextBoxContent1ChildFrameworkElement() != null) {
+            if (d.GetContent() != null) {
                 // The host is emptied before the new element is added. A WPF element can have only
                 // one visual parent, and the host is sized to that element's declared Width.
                 resultsHost.Children.RemoveRange(0, resultsHost.Children.Count);
                 resultsHost.Width =
-                    ((FrameworkElement)d.GetContextBoxContent1ChildFrameworkElement()).Width;
-                resultsHost.Children.Add(d.GetContextBoxContent1ChildFrameworkElement());
+                    ((FrameworkElement)d.GetContent()).Width;
+                resultsHost.Children.Add(d.GetContent());
             } else {
                 resultsHost.Children.RemoveRange(0, resultsHost.Children.Count);
             }

@@ -989,7 +989,7 @@ namespace App.Views
             Dispatcher?.Invoke(delegate
             {
                 seekSlider.Maximum = player.Duration.TotalSeconds;
-                timeText.Text = TimeFormatter.afw(e.NewPosition) + " / " + TimeFormatter.afw(player.Duration);
+                timeText.Text = TimeFormatter.Format(e.NewPosition) + " / " + TimeFormatter.Format(player.Duration);
                 seekSlider.Value = e.NewPosition.TotalSeconds;
             });
         }
@@ -1528,7 +1528,7 @@ namespace App.Views
                                 MainWindow2.AppSettings.Instance.SnapshotsLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "torvizo player TV", "Snapshots");
                             }
 
-                            player.TakeSnapshot(FileNameHelper.ph(MainWindow2.AppSettings.Instance.SnapshotsLocation, "Snapshot", "png"));
+                            player.TakeSnapshot(FileNameHelper.NewFilePath(MainWindow2.AppSettings.Instance.SnapshotsLocation, "Snapshot", "png"));
                             NotificationMessage = "Snapshot taken";
                         }
                         catch (Exception ex)
@@ -1641,7 +1641,7 @@ namespace App.Views
                         MainWindow2.AppSettings.Instance.SnapshotsLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "torvizo player TV", "Snapshots");
                     }
 
-                    player.TakeSnapshot(FileNameHelper.ph(MainWindow2.AppSettings.Instance.SnapshotsLocation, "Snapshot", "png"));
+                    player.TakeSnapshot(FileNameHelper.NewFilePath(MainWindow2.AppSettings.Instance.SnapshotsLocation, "Snapshot", "png"));
                     NotificationMessage = "Snapshot taken";
                 }
                 catch (Exception ex)
@@ -1705,7 +1705,7 @@ namespace App.Views
                 }
 
                 recordMenuItem.IsChecked = true;
-                player.StartRecording(FileNameHelper.ph(MainWindow2.AppSettings.Instance.RecordingLocation, "Recording", "ts"));
+                player.StartRecording(FileNameHelper.NewFilePath(MainWindow2.AppSettings.Instance.RecordingLocation, "Recording", "ts"));
                 NotificationMessage = "Started recording";
                 recordIcon.Fill = CreateBrush("#FFFF0000");
             }

@@ -24,7 +24,7 @@ namespace App.Views
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             LoginPage loginPage = new LoginPage();
-            loginPage.ih(StringTable.afk(1089881874));
+            loginPage.SetTitle(StringTable.afk(1089881874));
             MainWindow2.ShowSearchView(loginPage);
             LoadSettings();
         }

@@ -8,7 +8,7 @@ public static class TimeFormatter {
 	/// <summary>
 	/// Formats a play time as h:mm:ss, for example 1:02:03.
 	/// </summary>
-	public static string afw(TimeSpan time) {
+	public static string Format(TimeSpan time) {
 		return string.Format(CultureInfo.InvariantCulture, "{0}:{1:00}:{2:00}", (int)time.TotalHours, time.Minutes, time.Seconds);
 	}
 }
@@ -18,7 +18,7 @@ public static class FileNameHelper {
 	/// Creates the folder when it is missing and returns a new file path in it, named from the
 	/// prefix and the current time.
 	/// </summary>
-	public static string ph(string folder, string prefix, string extension) {
+	public static string NewFilePath(string folder, string prefix, string extension) {
 		Directory.CreateDirectory(folder);
 		return Path.Combine(folder, string.Format(CultureInfo.InvariantCulture, "{0}_{1:yyyyMMdd_HHmmss_fff}.{2}", prefix, DateTime.Now, extension));
 	}
