@@ -13,7 +13,7 @@ public sealed partial class AccountListPanel
 		internal void OnAnimationCompleted(object sender, EventArgs args)
 		{
 			Animation = (Storyboard)Owner.FindResource(StringTable.afk(1089894853));
-			Animation.Begin(Owner.AccountViewButton);
+			Animation.Begin(Owner.SortButtonGrid);
 			Owner.ApplySortState(true);
 		}
 	}

@@ -26,13 +26,13 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 
 	internal Slider SizeSlider;
 
-	internal Grid SortButtonGrid;
-
-	internal Path SortIconPath;
-
 	internal Grid AccountViewButton;
 
 	internal Path AccountViewIconPath;
+
+	internal Grid SortButtonGrid;
+
+	internal Path SortIconPath;
 
 	internal Grid ImportButton;
 
@@ -53,38 +53,38 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 		}
 	}
 
-	public AccountListPanel(AccountListPage d)
+	public AccountListPanel(AccountListPage page)
 	{
 		InitializeComponent();
-		page = d;
+		this.page = page;
 		SortState = MainWindow2.AppSettings.Instance.SortType;
 		IsAccountView = MainWindow2.AppSettings.Instance.AccountView;
 	}
 
-	private void SizeSlider_ValueChanged(object d, RoutedPropertyChangedEventArgs<double> e)
+	private void SizeSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
 	{
 		page.ApplyTileSize(SizeSlider.Value);
 	}
 
-	private void Root_Loaded(object d, RoutedEventArgs e)
+	private void Root_Loaded(object sender, RoutedEventArgs e)
 	{
 		SizeSlider.Value = MainWindow2.AppSettings.Instance.AccountSize;
 		SizeSlider.ValueChanged += SizeSlider_ValueChanged;
 	}
 
-	private void AccountViewButton_MouseUp(object d, MouseButtonEventArgs e)
+	private void SortButtonGrid_MouseUp(object sender, MouseButtonEventArgs e)
 	{
 		ToggleAnimationContext context = new ToggleAnimationContext();
 		context.Owner = this;
 		context.Animation = (Storyboard)FindResource(StringTable.afk(1089894884));
 		Storyboard storyboard = context.Animation.Clone();
 		storyboard.Completed += context.OnAnimationCompleted;
-		storyboard.Begin(AccountViewButton);
+		storyboard.Begin(SortButtonGrid);
 	}
 
-	public void ApplySortState(bool d)
+	public void ApplySortState(bool advance)
 	{
-		if (d)
+		if (advance)
 		{
 			SortState = ((sortState == 2) ? 0 : (sortState + 1));
 		}
@@ -113,13 +113,13 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 		page.ListPanel.Opacity = 0.0;
 		if (IsAccountView)
 		{
-			SortIconPath.Data = (Geometry)FindResource(StringTable.afk(1089881578));
+			AccountViewIconPath.Data = (Geometry)FindResource(StringTable.afk(1089881578));
 			await page.LoadAccountsAsync();
 			IsAccountView = false;
 		}
 		else
 		{
-			SortIconPath.Data = (Geometry)FindResource(StringTable.afk(1089881624));
+			AccountViewIconPath.Data = (Geometry)FindResource(StringTable.afk(1089881624));
 			await page.RefreshAccountTilesAsync();
 			IsAccountView = true;
 		}
@@ -129,17 +129,17 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 		}
 	}
 
-	private void SortButtonGrid_MouseUp(object d, MouseButtonEventArgs e)
+	private void AccountViewButton_MouseUp(object sender, MouseButtonEventArgs e)
 	{
 		PathAnimationContext context = new PathAnimationContext();
 		context.Owner = this;
 		context.Animation = (Storyboard)FindResource(StringTable.afk(1089894884));
 		Storyboard storyboard = context.Animation.Clone();
 		storyboard.Completed += context.OnAnimationCompleted;
-		storyboard.Begin(SortIconPath);
+		storyboard.Begin(AccountViewIconPath);
 	}
 
-	private async void SyncButton_MouseUp(object d, MouseButtonEventArgs e)
+	private async void SyncButton_MouseUp(object sender, MouseButtonEventArgs e)
 	{
 		SessionInfo credentials = await AccountEditPage.OpenAccountAsync(null);
 		if (credentials.GetAction() != AccountAction.Save)
@@ -167,7 +167,7 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 		MainWindow2.ShowOverlayElement(new AccountListPage());
 	}
 
-	private async void ImportButton_MouseUp(object d, MouseButtonEventArgs e)
+	private async void ImportButton_MouseUp(object sender, MouseButtonEventArgs e)
 	{
 		SessionInfo credentials = await AccountEditPage2.ShowDialogAsync(null);
 		if (credentials.GetAction() != AccountAction.Save)
@@ -195,7 +195,7 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 		MainWindow2.ShowOverlayElement(new AccountListPage());
 	}
 
-	private void SizeSlider_MouseWheel(object d, MouseWheelEventArgs e)
+	private void SizeSlider_MouseWheel(object sender, MouseWheelEventArgs e)
 	{
 		if (e.Delta > 0)
 		{
@@ -209,9 +209,9 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 
 	public event PropertyChangedEventHandler PropertyChanged;
 
-	private void OnPropertyChanged(string d)
+	private void OnPropertyChanged(string propertyName)
 	{
-		PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(d));
+		PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 	}
 
 	[DebuggerNonUserCode]
@@ -229,37 +229,37 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 	[DebuggerNonUserCode]
 	[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
 	[EditorBrowsable(EditorBrowsableState.Never)]
-	void IComponentConnector.Connect(int d, object e)
+	void IComponentConnector.Connect(int connectionId, object target)
 	{
-		switch (d)
+		switch (connectionId)
 		{
 		case 1:
-			((Grid)e).Loaded += Root_Loaded;
+			((Grid)target).Loaded += Root_Loaded;
 			break;
 		case 2:
-			SizeSlider = (Slider)e;
+			SizeSlider = (Slider)target;
 			SizeSlider.MouseWheel += SizeSlider_MouseWheel;
 			break;
 		case 3:
-			SortButtonGrid = (Grid)e;
-			SortButtonGrid.MouseUp += SortButtonGrid_MouseUp;
-			break;
-		case 4:
-			SortIconPath = (Path)e;
-			break;
-		case 5:
-			AccountViewButton = (Grid)e;
+			AccountViewButton = (Grid)target;
 			AccountViewButton.MouseUp += AccountViewButton_MouseUp;
 			break;
+		case 4:
+			AccountViewIconPath = (Path)target;
+			break;
+		case 5:
+			SortButtonGrid = (Grid)target;
+			SortButtonGrid.MouseUp += SortButtonGrid_MouseUp;
+			break;
 		case 6:
-			AccountViewIconPath = (Path)e;
+			SortIconPath = (Path)target;
 			break;
 		case 7:
-			ImportButton = (Grid)e;
+			ImportButton = (Grid)target;
 			ImportButton.MouseUp += ImportButton_MouseUp;
 			break;
 		case 8:
-			SyncButton = (Grid)e;
+			SyncButton = (Grid)target;
 			SyncButton.MouseUp += SyncButton_MouseUp;
 			break;
 		default:
@@ -277,7 +277,7 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 		internal async void OnAnimationCompleted(object sender, EventArgs args)
 		{
 			Animation = (Storyboard)Owner.FindResource(StringTable.afk(1089894853));
-			Animation.Begin(Owner.SortIconPath);
+			Animation.Begin(Owner.AccountViewIconPath);
 			await Owner.ApplyAccountViewAsync(false);
 		}
 	}

@@ -52,10 +52,10 @@ namespace App.Views
         public AccountEditPage2(Account account)
         {
             this.InitializeComponent();
-            this.clearNameCommand = new RelayCommand(new Action(this.ClearName), null);
-            this.clearAddressCommand = new RelayCommand(new Action(this.ClearAddress), null);
-            this.clearUsernameCommand = new RelayCommand(new Action(this.ClearUsername), null);
-            this.clearPasswordCommand = new RelayCommand(new Action(this.ClearPassword), null);
+            this.clearNameCommand = new RelayCommand(this.ClearName, null);
+            this.clearAddressCommand = new RelayCommand(this.ClearAddress, null);
+            this.clearUsernameCommand = new RelayCommand(this.ClearUsername, null);
+            this.clearPasswordCommand = new RelayCommand(this.ClearPassword, null);
             if (account != null)
             {
                 TitleText.Text = StringTable.afk(1089892161);
@@ -309,12 +309,7 @@ namespace App.Views
 
         private void OnPropertyChanged(string propertyName)
         {
-            PropertyChangedEventHandler propertyChangedEventHandler = this.PropertyChanged;
-            if (propertyChangedEventHandler == null)
-            {
-                return;
-            }
-            propertyChangedEventHandler(this, new PropertyChangedEventArgs(propertyName));
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         [DebuggerNonUserCode]
@@ -336,10 +331,9 @@ namespace App.Views
         [DebuggerNonUserCode]
         void IComponentConnector.Connect(int connectionId, object target)
         {
-            int num = connectionId;
-            if (num != 1)
+            if (connectionId != 1)
             {
-                if (num != 2)
+                if (connectionId != 2)
                 {
                     this.contentLoaded = true;
                     return;
@@ -363,10 +357,10 @@ namespace App.Views
     public sealed class AccountCard : UserControl
         , IComponentConnector
     {
-        public AccountCard(Account playlist)
+        public AccountCard(Account account)
         {
             this.InitializeComponent();
-            this.account = playlist;
+            this.account = account;
         }
 
         public Account GetAccount()
@@ -444,9 +438,9 @@ namespace App.Views
 
         private static void OnNotifySourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            NotificationBar okControl = (NotificationBar)d;
+            NotificationBar bar = (NotificationBar)d;
             string s = e.NewValue as string;
-            okControl.NotificationText = (TextHelper.IsBlank(s) ? TextHelper.Empty : s);
+            bar.NotificationText = (TextHelper.IsBlank(s) ? TextHelper.Empty : s);
         }
 
         public string NotificationText
@@ -476,14 +470,9 @@ namespace App.Views
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected void OnPropertyChanged(string propertyName)
+        private void OnPropertyChanged(string propertyName)
         {
-            PropertyChangedEventHandler propertyChangedEventHandler = this.PropertyChanged;
-            if (propertyChangedEventHandler == null)
-            {
-                return;
-            }
-            propertyChangedEventHandler(this, new PropertyChangedEventArgs(propertyName));
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         [DebuggerNonUserCode]
@@ -505,8 +494,7 @@ namespace App.Views
         [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
         void IComponentConnector.Connect(int connectionId, object target)
         {
-            int num = connectionId;
-            if (num != 1)
+            if (connectionId != 1)
             {
                 this.contentLoaded = true;
                 return;
