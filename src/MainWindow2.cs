@@ -29,13 +29,13 @@ namespace App.Views {
     public sealed partial class MainWindow2 : Window, IComponentConnector {
         private WindowMode windowStatus = WindowMode.Normal;
 
-        private WindowSnapshot olw_params = null;
+        private WindowSnapshot normalSnapshot = null;
 
         public static SettingsMng AppSettings;
 
-        private bool animationtag;
+        private bool resultsPanelOpen;
 
-        private TextChangedEventHandler SearchTextChangedEventHandler;
+        private TextChangedEventHandler searchTextChangedHandler;
 
         private sealed class WindowSnapshot {
             private double width;
@@ -44,20 +44,20 @@ namespace App.Views {
             private double top;
 
             public double GetWidth() => width;
-            public void SetWidth(double d) => width = d;
+            public void SetWidth(double value) => width = value;
 
             public double GetHeight() => height;
-            public void SetHeight(double d) => height = d;
+            public void SetHeight(double value) => height = value;
 
             public WindowState GetWindowState() => windowState;
-            public void SetWindowState(WindowState d) => windowState = d;
+            public void SetWindowState(WindowState value) => windowState = value;
 
             public double Left {
                 get; set;
             }
 
             public double GetTop() => top;
-            public void SetTop(double d) => top = d;
+            public void SetTop(double value) => top = value;
         }
 
         public MainWindow2() {
@@ -68,23 +68,23 @@ namespace App.Views {
             AppSettings.LoadConfig();
 
             this.Closing += MainWindow_Closing;
-            this.SetSizeAndPostion();
+            this.SetSizeAndPosition();
         }
 
-        private void MainWindow_Closing(object d, System.ComponentModel.CancelEventArgs e) {
+        private void MainWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
             // Only the size is persisted. Position is not saved, because it is recomputed by
             // centering at start-up. In a special mode the normal size stands in the snapshot.
             Window mainWindow = Application.Current.MainWindow;
             if (mainWindow != null) {
-                AppSettings.Instance.Height = olw_params?.GetHeight() ?? mainWindow.Height;
-                AppSettings.Instance.Width = olw_params?.GetWidth() ?? mainWindow.Width;
+                AppSettings.Instance.Height = normalSnapshot?.GetHeight() ?? mainWindow.Height;
+                AppSettings.Instance.Width = normalSnapshot?.GetWidth() ?? mainWindow.Width;
             }
 
 
             AppSettings.SaveConfig();
         }
 
-        private async void MainWindow_Loaded(object d, RoutedEventArgs e) {
+        private async void MainWindow_Loaded(object sender, RoutedEventArgs e) {
 
             // Any ping failure or exception counts as no network, and the account list is then
             // never shown.
@@ -105,23 +105,23 @@ namespace App.Views {
             ShowOverlayElement(new AccountListPage());
         }
 
-        private void Animate(string d, FrameworkElement e) {
-            Storyboard storyboard = this.FindResource(d) as Storyboard;
-            storyboard?.Begin(e);
+        private void Animate(string resourceKey, FrameworkElement target) {
+            Storyboard storyboard = this.FindResource(resourceKey) as Storyboard;
+            storyboard?.Begin(target);
         }
 
-        private void MenuOverlay_MouseUp(object d, MouseButtonEventArgs e) {
+        private void MenuOverlay_MouseUp(object sender, MouseButtonEventArgs e) {
             HideMenu();
         }
 
-        private void ShowMenu(object d, MouseButtonEventArgs e) {
+        private void ShowMenu(object sender, MouseButtonEventArgs e) {
             menuOverlay.Visibility = Visibility.Visible;
             this.Animate("MaximizeButtonOut", menuPanel);
             this.Animate("MaximizeWindowIn", menuOverlay);
             CloseSearch(null, new RoutedEventArgs());
         }
 
-        private void SetSizeAndPostion() {
+        private void SetSizeAndPosition() {
             Window mainWindow = Application.Current.MainWindow;
             if (mainWindow != null) {
                 mainWindow.Height = AppSettings.Instance.Height;
@@ -159,50 +159,50 @@ namespace App.Views {
             // receiving clicks at once.
             menuOverlay.Visibility = Visibility.Hidden;
          }
-        private void Display_input(object d, MouseButtonEventArgs e) {
+        private void ShowSearchInput(object sender, MouseButtonEventArgs e) {
             this.Animate("InputButtonOut", searchOverlay);
             this.Animate("MaximizeWindowIn", searchOverlay);
             this.Animate("InputTextIn", searchArea);
             searchTextBox.Focus();
         }
-        private async void CloseSearch(object d, RoutedEventArgs e) {
+        private async void CloseSearch(object sender, RoutedEventArgs e) {
             this.Animate("InputButtonIn", searchOverlay);
             this.Animate("MaximizeWindowOut", searchOverlay);
             this.Animate("InputTextOut", searchArea);
             // Waits 500 ms off the UI thread, then clears the search text on the dispatcher, which
             // gives the closing animations time to play first.
-            await Task.Run(() => DispatcherInput());
+            await Task.Run(() => ClearSearchTextLater());
         }
-        private void AnimateFuncStarter(object d, MouseButtonEventArgs e) {
-            if (animationtag) {
+        private void ToggleResultsPanel(object sender, MouseButtonEventArgs e) {
+            if (resultsPanelOpen) {
                 this.Animate("ContextButtonOut", sidePanel);
                 // The shared storyboard resource is cloned so the Completed handler is attached to
                 // a private copy. Handlers therefore do not pile up on the resource used by other
                 // animations.
                 Storyboard storyboard = (Storyboard)this.FindResource("MaximizeWindowOut");
-                Storyboard myStoryboard = storyboard.Clone();
+                Storyboard clone = storyboard.Clone();
 
-                myStoryboard.Completed += SidePanelOut_Completed;
+                clone.Completed += SidePanelOut_Completed;
 
-                myStoryboard.Begin(resultsPanel);
-                // animationtag records whether the results panel is open, so each click alternates
-                // between opening and closing it.
-                animationtag = false;
+                clone.Begin(resultsPanel);
+                // resultsPanelOpen records whether the results panel is open, so each click
+                // alternates between opening and closing it.
+                resultsPanelOpen = false;
             } else {
-                int number;
-                double num = 20.0;
+                int childWidth;
+                double margin = 20.0;
                 // The child's ActualWidth is parsed from its string form, so only whole-number
                 // widths are accepted. A width of 300 gives a margin of 320. A width of 300.5
                 // fails to parse and keeps the 20 default.
-                if (resultsHost.Children.Count == 1 && int.TryParse(resultsHost.Children[0].GetValue(FrameworkElement.ActualWidthProperty).ToString(), out number)) {
-                    num = number + 20;
+                if (resultsHost.Children.Count == 1 && int.TryParse(resultsHost.Children[0].GetValue(FrameworkElement.ActualWidthProperty).ToString(), out childWidth)) {
+                    margin = childWidth + 20;
                 }
 
-                var thicknessAnimation = new ThicknessAnimation(new Thickness(0.0, 0.0, num, 0.0), new Duration(new TimeSpan(0, 0, 0, 0, 250)));
+                var thicknessAnimation = new ThicknessAnimation(new Thickness(0.0, 0.0, margin, 0.0), new Duration(new TimeSpan(0, 0, 0, 0, 250)));
                 sidePanel.BeginAnimation(FrameworkElement.MarginProperty, thicknessAnimation);
                 resultsPanel.Visibility = Visibility.Visible;
                 this.Animate("ContextButtonIn", resultsPanel);
-                animationtag = true;
+                resultsPanelOpen = true;
             }
         }
 
@@ -240,8 +240,8 @@ namespace App.Views {
             // Only the NonFullscreen snapshot records Left and Top, so position is restored only
             // when leaving that mode. The FullScreen snapshot leaves them at zero.
             if (windowStatus == WindowMode.NonFullscreen) {
-                Top = olw_params.GetTop();
-                Left = olw_params.Left;
+                Top = normalSnapshot.GetTop();
+                Left = normalSnapshot.Left;
             }
 
             switch (setStatus) {
@@ -251,7 +251,7 @@ namespace App.Views {
                         snapshot.SetWidth(Width);
                         snapshot.SetHeight(Height);
                         snapshot.SetWindowState(WindowState);
-                        olw_params = snapshot;
+                        normalSnapshot = snapshot;
                         // The window is collapsed while its style, resize mode and state change,
                         // then shown again, so the switch to borderless maximized happens while it
                         // is not visible.
@@ -272,7 +272,7 @@ namespace App.Views {
                         snapshot.SetWindowState(WindowState);
                         snapshot.Left = Left;
                         snapshot.SetTop(Top);
-                        olw_params = snapshot;
+                        normalSnapshot = snapshot;
                         WindowStyle = WindowStyle.None;
                         WindowState = WindowState.Normal;
                         MinWidth = 640.0;
@@ -289,19 +289,19 @@ namespace App.Views {
                         Topmost = true;                        
                     }
                     break;
-                // Requires a snapshot in olw_params. One always exists here, because Normal is
+                // Requires a snapshot in normalSnapshot. One always exists here, because Normal is
                 // reached only when the current mode is not Normal, and both other modes store
                 // one. The snapshot is dropped once it is applied.
                 case WindowMode.Normal: {
-                        WindowState = olw_params.GetWindowState();
+                        WindowState = normalSnapshot.GetWindowState();
                         Topmost = false;
                         MinHeight = 150.0;
                         MinWidth = 300.0;
-                        Height = olw_params.GetHeight();
-                        Width = olw_params.GetWidth();
+                        Height = normalSnapshot.GetHeight();
+                        Width = normalSnapshot.GetWidth();
                         ResizeMode = ResizeMode.CanResize;
                         WindowStyle = WindowStyle.SingleBorderWindow;
-                        olw_params = null;
+                        normalSnapshot = null;
                     }
                     break;
             }
@@ -316,9 +316,9 @@ namespace App.Views {
             return ((MainWindow2)mainWindow)?.searchTextBox.Text;
         }
 
-        public static void ShowPage(Page d) {
+        public static void ShowPage(Page page) {
             Window mainWindow = Application.Current.MainWindow;
-            ((MainWindow2)mainWindow)?.AnimateToSwitchContentFrom(d);
+            ((MainWindow2)mainWindow)?.AnimateToSwitchContentFrom(page);
         }
 
         public static void RemoveTopPage() {
@@ -328,12 +328,12 @@ namespace App.Views {
 
         public static void ClearPages() {
             Window mainWindow = Application.Current.MainWindow;
-            ((MainWindow2)mainWindow)?.PauseCurrentUserControl();
+            ((MainWindow2)mainWindow)?.DestroyAllUserControls();
         }
 
-        public static void ShowOverlayElement(FrameworkElement d) {
+        public static void ShowOverlayElement(FrameworkElement element) {
             Window mainWindow = Application.Current.MainWindow;
-            ((MainWindow2)mainWindow)?.SetContentControlContent(d);
+            ((MainWindow2)mainWindow)?.SetContentControlContent(element);
             // Setting the overlay content always also resets the side menu from a fresh LoginPage.
             ShowSearchView(new LoginPage());
         }
@@ -350,77 +350,77 @@ namespace App.Views {
             if (mainWindow != null) mainWindow.overlayGrid.Visibility = Visibility.Visible;
         }
 
-        public static void ShowSearchView(LoginPage d) {
+        public static void ShowSearchView(LoginPage view) {
             MainWindow2 mainWindow = Application.Current.MainWindow as MainWindow2;
-            mainWindow?.SetFuncMenuContentFrom(d);
+            mainWindow?.SetFuncMenuContentFrom(view);
         }
 
-        private void SetFuncMenuContentFrom(LoginPage d) {
+        private void SetFuncMenuContentFrom(LoginPage view) {
             this.Animate("ContextButtonOut", sidePanel);
 
             Storyboard storyboard = (Storyboard)this.FindResource("MaximizeWindowOut");
-            Storyboard myStoryboard = storyboard.Clone();
-            myStoryboard.Completed += new EventHandler(SearchViewIn_Completed);
-            myStoryboard.Begin(resultsPanel);
-            animationtag = false;
-            titleText.Text = d.GetTitle();
+            Storyboard clone = storyboard.Clone();
+            clone.Completed += SearchViewIn_Completed;
+            clone.Begin(resultsPanel);
+            resultsPanelOpen = false;
+            titleText.Text = view.GetTitle();
 
             // Detaches the previous page's handler, so only the current page reacts to search text
             // changes.
-            if (SearchTextChangedEventHandler != null) {
-                searchTextBox.TextChanged -= SearchTextChangedEventHandler;
+            if (searchTextChangedHandler != null) {
+                searchTextBox.TextChanged -= searchTextChangedHandler;
             }
 
-            if (d.GetSearchHandler() != null) {
+            if (view.GetSearchHandler() != null) {
                 searchArea.Visibility = Visibility.Visible;
-                SearchTextChangedEventHandler = d.GetSearchHandler();
-                searchTextBox.TextChanged += d.GetSearchHandler();
+                searchTextChangedHandler = view.GetSearchHandler();
+                searchTextBox.TextChanged += view.GetSearchHandler();
             } else {
                 searchArea.Visibility = Visibility.Collapsed;
             }
-            if (d.GetContent() != null) {
+            if (view.GetContent() != null) {
                 // The host is emptied before the new element is added. A WPF element can have only
                 // one visual parent, and the host is sized to that element's declared Width.
                 resultsHost.Children.RemoveRange(0, resultsHost.Children.Count);
                 resultsHost.Width =
-                    ((FrameworkElement)d.GetContent()).Width;
-                resultsHost.Children.Add(d.GetContent());
+                    ((FrameworkElement)view.GetContent()).Width;
+                resultsHost.Children.Add(view.GetContent());
             } else {
                 resultsHost.Children.RemoveRange(0, resultsHost.Children.Count);
             }
         }
 
-        private void SetContentControlContent(FrameworkElement d) {
+        private void SetContentControlContent(FrameworkElement element) {
 
             Storyboard storyboard = (Storyboard)this.FindResource("MaximizeWindowOut");
-            Storyboard myStoryboard = storyboard.Clone();
+            Storyboard clone = storyboard.Clone();
             // The new content is swapped in only after the fade-out completes, then faded back in.
-            myStoryboard.Completed += delegate (object x, EventArgs ee) {
-                transitionFrame.Content = d;
+            clone.Completed += delegate (object x, EventArgs ee) {
+                transitionFrame.Content = element;
                 this.Animate("MaximizeWindowIn", transitionFrame);
             };
-            myStoryboard.Begin(transitionFrame);
+            clone.Begin(transitionFrame);
 
 
         }
 
 
-        private void AnimateToSwitchContentFrom(Page d) {
+        private void AnimateToSwitchContentFrom(Page page) {
             Frame frame = new Frame();
             Grid.SetRowSpan(frame, 2);
             // The new frame starts fully transparent, and the storyboard then fades it in after it
             // is added on top of the existing pages.
             frame.Opacity = 0.0;
-            frame.Content = d;
+            frame.Content = page;
             Storyboard storyboard = this.FindResource("MaximizeWindowIn") as Storyboard;
-            Storyboard storyboard2 = (Storyboard)this.FindResource("Anim_ControlPause");
-            storyboard2?.Begin();
+            Storyboard pauseStoryboard = (Storyboard)this.FindResource("Anim_ControlPause");
+            pauseStoryboard?.Begin();
 
             pageLayer.Children.Add(frame);
             storyboard?.Begin(frame);
         }
 
-        private void PauseCurrentUserControl() {
+        private void DestroyAllUserControls() {
             // Each call targets the current last child, and its removal is deferred until its
             // fade-out completes. The Clear below is what empties the layer immediately.
             for (int i = 0; i < pageLayer.Children.Count; i++) {
@@ -434,68 +434,68 @@ namespace App.Views {
 
 
         private void DestroyCurrentUserControl() {
-            Storyboard myFindResource = FindResource("MaximizeWindowOut") as Storyboard;
+            Storyboard hideStoryboard = FindResource("MaximizeWindowOut") as Storyboard;
             // Requires at least one page in pageLayer, because an empty layer gives index -1.
-            if (pageLayer.Children[pageLayer.Children.Count - 1] is FrameworkElement frameworkElement && myFindResource != null) {
-                Storyboard myStoryboard2 = myFindResource.Clone();
-                Storyboard myStoryboard = (Storyboard)FindResource("Anim_ControlDestroy");
-                myStoryboard.Begin();
-                myStoryboard2.Completed += delegate (object x, EventArgs ee) {
+            if (pageLayer.Children[pageLayer.Children.Count - 1] is FrameworkElement frameworkElement && hideStoryboard != null) {
+                Storyboard hideClone = hideStoryboard.Clone();
+                Storyboard destroyStoryboard = (Storyboard)FindResource("Anim_ControlDestroy");
+                destroyStoryboard.Begin();
+                hideClone.Completed += delegate (object x, EventArgs ee) {
                     RemoveChild(frameworkElement);
                 };
-                myStoryboard2.Begin(frameworkElement);
+                hideClone.Begin(frameworkElement);
             }
         }
 
-        private void RemoveChild(UIElement d) {
-            pageLayer.Children.Remove(d);
+        private void RemoveChild(UIElement child) {
+            pageLayer.Children.Remove(child);
         }
 
         public void ShowHomePage() {
             ShowOverlayElement(new AccountListPage());
             HideMenu();
             homePanel.Opacity = 1.0;
-            accountsPanel.Opacity = settingsPanel.Opacity = 0.0;
+            helpPanel.Opacity = settingsPanel.Opacity = 0.0;
         }
 
-        public static async Task SyncAccountsAsync(List<Account> d) {
+        public static async Task SyncAccountsAsync(List<Account> accounts) {
             if (Application.Current.MainWindow is MainWindow2 mainWindow) {
-                await mainWindow.LoadAccountsAsync(d);
+                await mainWindow.AddAccountsAsync(accounts);
             }
         }
 
-        private async Task LoadAccountsAsync(IReadOnlyCollection<Account> accounts) {
-            ArcsTogglePage logConsole = new ArcsTogglePage();
-            ShowPage(logConsole);
+        private async Task AddAccountsAsync(IReadOnlyCollection<Account> accounts) {
+            ArcsTogglePage loadingPage = new ArcsTogglePage();
+            ShowPage(loadingPage);
 
             // Account updates run on the thread pool. After the await, execution resumes on the UI
             // context to hide the spinner and swap pages.
             await Task.Run(() => UpdateVIPInfo.UpdateAllAccounts(accounts.ToList(), true));
-            logConsole.IsArcsActive = false;
+            loadingPage.IsArcsActive = false;
             ClearPages();
             ShowOverlayElement(new AccountListPage());
         }
-        private void Link_Btn(object d, MouseButtonEventArgs e) {
+        private void OnWebsiteLinkClick(object sender, MouseButtonEventArgs e) {
             System.Diagnostics.Process.Start(@"https://github.com/DraneVia/belreRen");
         }
 
-        private void Release_player_fun(object d, MouseButtonEventArgs e) {
+        private void OnHelpClick(object sender, MouseButtonEventArgs e) {
             ShowOverlayElement(new HelpPage());
             HideMenu();
             homePanel.Opacity = 0;
             settingsPanel.Opacity = 0;
-            accountsPanel.Opacity = 1;
+            helpPanel.Opacity = 1;
         }
 
-        private void Into_solid_home_Btn(object d, MouseButtonEventArgs e) {
+        private void OnSettingsClick(object sender, MouseButtonEventArgs e) {
             ShowOverlayElement(new SettingsPage());
             HideMenu();
             homePanel.Opacity = 0;
-            accountsPanel.Opacity = 0;
+            helpPanel.Opacity = 0;
             settingsPanel.Opacity = 1;
         }
 
-        private void Text_label_func(object d, MouseButtonEventArgs e) {
+        private void OnHomeClick(object sender, MouseButtonEventArgs e) {
             ShowHomePage();
         }
 
@@ -512,22 +512,22 @@ namespace App.Views {
             NativeDisplay.SetThreadExecutionState(DisplayFlags.Continuous);
         }
 
-        private void DispatcherInput() {
+        private void ClearSearchTextLater() {
             Thread.Sleep(500);
             // Send is the highest dispatcher priority, so the text is cleared ahead of other
             // queued UI work.
-            this.Dispatcher?.Invoke(new Action(TimeoutRollbackText), DispatcherPriority.Send);
+            this.Dispatcher?.Invoke(new Action(ClearSearchText), DispatcherPriority.Send);
         }
 
-        private void TimeoutRollbackText() {
+        private void ClearSearchText() {
             searchTextBox.Text = TextHelper.Empty;
         }
 
-        private void SidePanelOut_Completed(object d, EventArgs e) {
+        private void SidePanelOut_Completed(object sender, EventArgs e) {
             resultsPanel.Visibility = Visibility.Hidden;
         }
 
-        private void SearchViewIn_Completed(object d, EventArgs e) {
+        private void SearchViewIn_Completed(object sender, EventArgs e) {
             resultsPanel.Visibility = Visibility.Hidden;
         }
 
