@@ -84,7 +84,7 @@ namespace App.Views
 
         private bool isDragging;
 
-        private int windowMode;
+        private MainWindow2.WindowMode windowMode;
 
         private DispatcherTimer seekTimer = new DispatcherTimer();
 
@@ -134,7 +134,7 @@ namespace App.Views
 
         internal TextBlock titleText;
 
-        internal Button backButton;
+        internal Button epgToggleButton;
 
         internal Grid playlistGrid;
 
@@ -215,7 +215,7 @@ namespace App.Views
             PortalPass = TextHelper.TrimOrEmpty(account.Password);
             PortalToken = TextHelper.TrimOrEmpty(portalResponse.GetText());
             PortalProfile = portalResponse.GetProfile();
-            windowMode = 2;
+            windowMode = MainWindow2.WindowMode.Normal;
             searchBoxClearCommand = new RelayCommand(ResetFilter, null);
             using (var memoryStream = new MemoryStream(ResourceBytes.ik))
             {
@@ -641,7 +641,7 @@ namespace App.Views
             rootPage.Focus();
             double playlistWidth = MainWindow2.AppSettings.Instance.PlaylistWidth;
             playlistGrid.Width = playlistWidth;
-            double hiddenMargin = playlistWidth - playlistWidth * 2.0;
+            double hiddenMargin = -playlistWidth;
             playlistGrid.Margin = new Thickness(0.0, 0.0, hiddenMargin, 0.0);
             volumeSlider.Value = MainWindow2.AppSettings.Instance.Volume;
             volumeSlider.ValueChanged += OnVolumeChanged;
@@ -719,8 +719,7 @@ namespace App.Views
             {
                 var fileName = files[0];
                 var extension = Path.GetExtension(fileName);
-                string key = extension;
-                if (key == ".m3u" || key == ".xspf" || key == ".srt" || key == ".ass")
+                if (extension == ".m3u" || extension == ".xspf" || extension == ".srt" || extension == ".ass")
                 {
                     e.Handled = true;
                     e.Effects = DragDropEffects.Copy | DragDropEffects.Move;
@@ -746,8 +745,7 @@ namespace App.Views
                 {
                     string fileName = files[0];
                     string extension = Path.GetExtension(fileName);
-                    string key = extension;
-                    if (key == ".m3u" || key == ".xspf")
+                    if (extension == ".m3u" || extension == ".xspf")
                     {
                         SourceCollectionView = new ListCollectionView(new List<M3UEntry>());
                         Task.Run(async delegate
@@ -762,7 +760,7 @@ namespace App.Views
                             }
                         });
                     }
-                    else if (key == ".srt" || key == ".ass")
+                    else if (extension == ".srt" || extension == ".ass")
                     {
                         if (player != null)
                         {
@@ -996,9 +994,9 @@ namespace App.Views
 
         private void ToggleFullscreen()
         {
-            windowMode = (int)MainWindow2.ApplyWindowMode(MainWindow2.WindowMode.FullScreen);
-            ToggleFullscreenState = windowMode == 1;
-            NotificationMessage = ((windowMode != 2) ? "Fullscreen" : "Window");
+            windowMode = MainWindow2.ApplyWindowMode(MainWindow2.WindowMode.FullScreen);
+            ToggleFullscreenState = windowMode == MainWindow2.WindowMode.FullScreen;
+            NotificationMessage = ((windowMode != MainWindow2.WindowMode.Normal) ? "Fullscreen" : "Window");
         }
 
         public void ResetFilter()
@@ -1145,7 +1143,7 @@ namespace App.Views
                 }
 
                 player.SetUserAgent(userAgent);
-                player.NetworkTimeout = (long)MainWindow2.AppSettings.Instance.NetworkTimeout;
+                player.NetworkTimeout = MainWindow2.AppSettings.Instance.NetworkTimeout;
                 player.Volume = (int)MainWindow2.AppSettings.Instance.Volume;
                 player.Contrast = (long)contrastSlider.Value;
                 player.Brightness = (long)brightnessSlider.Value;
@@ -1417,7 +1415,7 @@ namespace App.Views
                     break;
 
                 case Key.Escape:
-                    if (windowMode != 2)
+                    if (windowMode != MainWindow2.WindowMode.Normal)
                     {
                         ToggleFullscreen();
                     }
@@ -1425,7 +1423,7 @@ namespace App.Views
                     e.Handled = true;
                     break;
                 case Key.S:
-                    if (windowMode != 2)
+                    if (windowMode != MainWindow2.WindowMode.Normal)
                     {
                         ToggleFullscreen();
                     }
@@ -1672,9 +1670,7 @@ namespace App.Views
                 Filter = "Subtitles (*.srt;*.ass;*.ssa)|*.srt;*.ass;*.ssa"
             };
 
-            bool? dialogResult = openFileDialog.ShowDialog();
-            bool accepted = dialogResult == true;
-            if (accepted && dialogResult.HasValue)
+            if (openFileDialog.ShowDialog() == true)
             {
                 string fileName = openFileDialog.FileName;
                 player.RemoveSubtitle();
@@ -1801,7 +1797,7 @@ namespace App.Views
             var storyboard = ((Storyboard)FindResource("HideAnimation")).Clone();
             storyboard.Completed += OnHidePlaylistCompleted;
             storyboard.Begin(playlistGrid);
-            double hiddenMargin = MainWindow2.AppSettings.Instance.PlaylistWidth - MainWindow2.AppSettings.Instance.PlaylistWidth * 2.0;
+            double hiddenMargin = -MainWindow2.AppSettings.Instance.PlaylistWidth;
             var animationTimeline = new ThicknessAnimation(new Thickness(0.0, 0.0, hiddenMargin, 0.0), new TimeSpan(0, 0, 0, 0, 300));
             playlistGrid.BeginAnimation(FrameworkElement.MarginProperty, animationTimeline);
             NotificationMessage = "Hiding stream list. Press 'P' to show it.";
@@ -1965,8 +1961,8 @@ namespace App.Views
                     titleText = (TextBlock)target;
                     break;
                 case 34:
-                    backButton = (Button)target;
-                    backButton.Click += OnEpgToggleClick;
+                    epgToggleButton = (Button)target;
+                    epgToggleButton.Click += OnEpgToggleClick;
                     break;
                 case 35:
                     playlistGrid = (Grid)target;
@@ -2148,7 +2144,7 @@ namespace App.Views
                 {
                     ToggleFullscreen();
                 }
-                else if (windowMode == 2)
+                else if (windowMode == MainWindow2.WindowMode.Normal)
                 {
                     dragStartPoint = PointToScreen(e.Location);
                     isDragging = true;
