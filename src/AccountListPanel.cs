@@ -34,9 +34,9 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 
 	internal Path SortIconPath;
 
-	internal Grid ImportButton;
+	internal Grid AddServerButton;
 
-	internal Grid SyncButton;
+	internal Grid AddPortalButton;
 
 	private bool contentLoaded;
 
@@ -139,7 +139,7 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 		storyboard.Begin(AccountViewIconPath);
 	}
 
-	private async void SyncButton_MouseUp(object sender, MouseButtonEventArgs e)
+	private async void AddPortalButton_MouseUp(object sender, MouseButtonEventArgs e)
 	{
 		SessionInfo credentials = await AccountEditPage.OpenAccountAsync(null);
 		if (credentials.GetAction() != AccountAction.Save)
@@ -167,7 +167,7 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 		MainWindow2.ShowOverlayElement(new AccountListPage());
 	}
 
-	private async void ImportButton_MouseUp(object sender, MouseButtonEventArgs e)
+	private async void AddServerButton_MouseUp(object sender, MouseButtonEventArgs e)
 	{
 		SessionInfo credentials = await AccountEditPage2.ShowDialogAsync(null);
 		if (credentials.GetAction() != AccountAction.Save)
@@ -255,12 +255,12 @@ public sealed partial class AccountListPanel : UserControl, INotifyPropertyChang
 			SortIconPath = (Path)target;
 			break;
 		case 7:
-			ImportButton = (Grid)target;
-			ImportButton.MouseUp += ImportButton_MouseUp;
+			AddServerButton = (Grid)target;
+			AddServerButton.MouseUp += AddServerButton_MouseUp;
 			break;
 		case 8:
-			SyncButton = (Grid)target;
-			SyncButton.MouseUp += SyncButton_MouseUp;
+			AddPortalButton = (Grid)target;
+			AddPortalButton.MouseUp += AddPortalButton_MouseUp;
 			break;
 		default:
 			contentLoaded = true;

@@ -395,7 +395,7 @@ namespace App.Views {
             Storyboard storyboard = (Storyboard)this.FindResource("MaximizeWindowOut");
             Storyboard clone = storyboard.Clone();
             // The new content is swapped in only after the fade-out completes, then faded back in.
-            clone.Completed += delegate (object x, EventArgs ee) {
+            clone.Completed += delegate {
                 transitionFrame.Content = element;
                 this.Animate("MaximizeWindowIn", transitionFrame);
             };
@@ -440,7 +440,7 @@ namespace App.Views {
                 Storyboard hideClone = hideStoryboard.Clone();
                 Storyboard destroyStoryboard = (Storyboard)FindResource("Anim_ControlDestroy");
                 destroyStoryboard.Begin();
-                hideClone.Completed += delegate (object x, EventArgs ee) {
+                hideClone.Completed += delegate {
                     RemoveChild(frameworkElement);
                 };
                 hideClone.Begin(frameworkElement);
