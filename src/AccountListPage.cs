@@ -200,7 +200,7 @@ namespace App.Views
                     var index = head.IndexOf(' ');
                     if (index != -1)
                     {
-                        message = message.Substring(0, index) + " " + message.Substring(index + 1, message.Length - (index + 1));
+                        message = message.Substring(0, index) + " " + message.Substring(index + 1);
                     }
                 }
                 return new PortalResponse(message, new List<M3UEntry>(), new List<M3UEntry>(), null, '0', null);

@@ -1053,8 +1053,8 @@ namespace App.Views
                 else
                 {
                     bool isTemporaryLink = entry.Url.Contains(StringTable.afk(1089880122)) || entry.Url.Contains(StringTable.afk(1089880106));
-                    bool requestLink = entry.UseHttpTmpLink != 0 | isTemporaryLink;
-                    if (entry.UrlType == UrlKind.Live & requestLink)
+                    bool requestLink = entry.UseHttpTmpLink != 0 || isTemporaryLink;
+                    if (entry.UrlType == UrlKind.Live && requestLink)
                     {
                         if (PortalToken == null)
                         {
@@ -1080,8 +1080,8 @@ namespace App.Views
                     }
                     else
                     {
-                        requestLink = !entry.Url.StartsWith(StringTable.afk(1089880188)) | isTemporaryLink;
-                        if (entry.UrlType == UrlKind.Vod & requestLink)
+                        requestLink = !entry.Url.StartsWith(StringTable.afk(1089880188)) || isTemporaryLink;
+                        if (entry.UrlType == UrlKind.Vod && requestLink)
                         {
                             playEntry = await PortalApi.CreateLinkAsync(PortalAddress, UrlKind.Vod, PortalMac, entry.Url, entry.Id, PortalToken, PortalProfile);
                             if (playEntry == null)
@@ -1100,7 +1100,7 @@ namespace App.Views
                             int spaceIndex = entry.Url.IndexOf(' ');
                             if (spaceIndex != -1)
                             {
-                                link = TextHelper.TrimOrEmpty(entry.Url.Substring(spaceIndex, entry.Url.Length - spaceIndex), new char[] { ' ' });
+                                link = entry.Url.Substring(spaceIndex).Trim(' ');
                             }
                             else
                             {
@@ -1187,7 +1187,7 @@ namespace App.Views
                     int spaceIndex = head.LastIndexOf(' ');
                     if (spaceIndex != -1)
                     {
-                        message = message.Substring(0, spaceIndex) + StringTable.afk(1089881385) + message.Substring(spaceIndex + 1, message.Length - (spaceIndex + 1));
+                        message = message.Substring(0, spaceIndex) + StringTable.afk(1089881385) + message.Substring(spaceIndex + 1);
                     }
                 }
 
