@@ -213,7 +213,7 @@ namespace App.Views
             // Nothing happens when the main window or its frame content is null. The cast assumes
             // the frame currently shows this page.
             var mainWindow = (MainWindow2)Application.Current.MainWindow;
-            ((AccountListPage)(mainWindow != null ? mainWindow.transitionFrame.Content : null))?.FadeListPanel();
+            ((AccountListPage)mainWindow?.transitionFrame.Content)?.FadeListPanel();
         }
 
         private void FadeListPanel()
@@ -344,8 +344,7 @@ namespace App.Views
         public void ApplyTileSize(double size)
         {
             MainWindow2.AppSettings.Instance.AccountSize = size;
-            var children = this.GridPanel.Children;
-            foreach (AccountTile tile in children)
+            foreach (AccountTile tile in this.GridPanel.Children)
             {
                 tile.Height = size;
                 tile.Width = size;

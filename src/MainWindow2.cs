@@ -312,28 +312,23 @@ namespace App.Views {
         }
 
         public static string GetSearchText() {
-            Window mainWindow = Application.Current.MainWindow;
-            return ((MainWindow2)mainWindow)?.searchTextBox.Text;
+            return ((MainWindow2)Application.Current.MainWindow)?.searchTextBox.Text;
         }
 
         public static void ShowPage(Page page) {
-            Window mainWindow = Application.Current.MainWindow;
-            ((MainWindow2)mainWindow)?.AnimateToSwitchContentFrom(page);
+            ((MainWindow2)Application.Current.MainWindow)?.AnimateToSwitchContentFrom(page);
         }
 
         public static void RemoveTopPage() {
-            Window mainWindow = Application.Current.MainWindow;
-            ((MainWindow2)mainWindow)?.DestroyCurrentUserControl();
+            ((MainWindow2)Application.Current.MainWindow)?.DestroyCurrentUserControl();
         }
 
         public static void ClearPages() {
-            Window mainWindow = Application.Current.MainWindow;
-            ((MainWindow2)mainWindow)?.DestroyAllUserControls();
+            ((MainWindow2)Application.Current.MainWindow)?.DestroyAllUserControls();
         }
 
         public static void ShowOverlayElement(FrameworkElement element) {
-            Window mainWindow = Application.Current.MainWindow;
-            ((MainWindow2)mainWindow)?.SetContentControlContent(element);
+            ((MainWindow2)Application.Current.MainWindow)?.SetContentControlContent(element);
             // Setting the overlay content always also resets the side menu from a fresh LoginPage.
             ShowSearchView(new LoginPage());
         }
