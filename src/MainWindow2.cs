@@ -347,10 +347,10 @@ namespace App.Views {
 
         public static void ShowSearchView(LoginPage view) {
             MainWindow2 mainWindow = Application.Current.MainWindow as MainWindow2;
-            mainWindow?.SetFuncMenuContentFrom(view);
+            mainWindow?.SetSidePanelFrom(view);
         }
 
-        private void SetFuncMenuContentFrom(LoginPage view) {
+        private void SetSidePanelFrom(LoginPage view) {
             this.Animate("ContextButtonOut", sidePanel);
 
             Storyboard storyboard = (Storyboard)this.FindResource("MaximizeWindowOut");

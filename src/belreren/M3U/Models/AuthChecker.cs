@@ -19,14 +19,14 @@ namespace belreren.M3U.Models
         public async Task<bool> LoadFileAsync(string fileName)
         {
             var text = await Task.Run(() => File.ReadAllText(fileName));
-            LoadedPlaylist = string.Equals(Path.GetExtension(fileName), ".xspf", StringComparison.OrdinalIgnoreCase) ? Xspf(text) : M3UPlaylist.Parse(text);
+            LoadedPlaylist = string.Equals(Path.GetExtension(fileName), ".xspf", StringComparison.OrdinalIgnoreCase) ? ParseXspf(text) : M3UPlaylist.Parse(text);
             return LoadedPlaylist.Entries.Count > 0;
         }
 
         /// <summary>
         /// Each track with a location gives an entry, titled by its title or else its location.
         /// </summary>
-        private static M3UPlaylist Xspf(string text)
+        private static M3UPlaylist ParseXspf(string text)
         {
             var playlist = new M3UPlaylist();
             foreach (var track in XDocument.Parse(text).Descendants().Where(x => x.Name.LocalName == "track"))
